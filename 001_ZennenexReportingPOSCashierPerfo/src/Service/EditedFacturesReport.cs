@@ -1,0 +1,166 @@
+using Zennenex.Reporting.Base.Logic;
+using Zennenex.Reporting.Base.Model;
+using Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic;
+using Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Model;
+using Zennenex.Utility.Extenstion;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
+{
+    public class EditedFacturesReport : IEditedFacturesReport
+    {
+        public SummaryData GetSummaryData(string fromDate, string toDate, string factureNo)
+        {
+            if (!string.IsNullOrEmpty(fromDate))
+                DateTime.Parse(fromDate);
+            if (!string.IsNullOrEmpty(toDate))
+                DateTime.Parse(toDate);
+            ReportController c = new ReportController();
+
+            return new SummaryData() { Service0PositiveEdited=3, Service1PositiveEdited=4, Service2PositiveEdited=1, Service0NegativeEdited=3, Service1NegativeEdited=1, Service2NegativeEdited=5 };
+        }
+
+        public IList<EditedFacture> GetCompactData(string uniqueName, string datePeriodType, int branchId, string fromDate, string toDate)
+        {
+            DateTime? fDate = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : DateTime.Parse(fromDate);
+            DateTime? tDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
+            // Throws for a datePeriodType that is not an exact DatePeriodType name; case must
+            // match because Enum.Parse is called without ignoreCase.
+            var dpt = (DatePeriodType)Enum.Parse(typeof(DatePeriodType), datePeriodType);
+            // Any preset period replaces the caller's dates, so fromDate and toDate only matter
+            // for Custom.
+            if (dpt != DatePeriodType.Custom)
+            {
+                fDate = getFromDatePeriod(dpt);
+                tDate = getToDatePeriod(dpt);
+            }
+            ReportController c = new ReportController();
+            c.Filters.BranchId = branchId;
+            IList<EditedFacture> result = c.GetEditedFacturesData(fDate, tDate);
+            return result;
+        }
+
+        /// <summary>
+        /// Returns the start of the current window, or of the window before it when prevousPeriod
+        /// is true; Custom and unknown values give null.
+        /// </summary>
+        private DateTime? getFromDatePeriod(DatePeriodType period, bool prevousPeriod = false)
+        {
+            switch (period)
+            {
+                case DatePeriodType.Today:
+                    return prevousPeriod == false ? DateTime.Now.Date : DateTime.Now.Date.AddDays(-1);
+                case DatePeriodType.Week:
+                    // Week is a rolling seven days, not a calendar week: on the 20th the current
+                    // window starts on the 13th and the previous one on the 6th.
+                    return prevousPeriod == false ? DateTime.Now.Date.AddDays(-7) : DateTime.Now.Date.AddDays(-14);
+                case DatePeriodType.Month:
+                    // AddMonths clamps to the month's last day, so from March 31 the current
+                    // window starts on February 28 or 29.
+                    return prevousPeriod == false ? DateTime.Now.Date.AddMonths(-1) : DateTime.Now.Date.AddMonths(-2);
+                case DatePeriodType.Year:
+                    return prevousPeriod == false ? DateTime.Now.Date.AddYears(-1) : DateTime.Now.Date.AddYears(-2);
+                case DatePeriodType.Custom:
+                    return null;
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// The end is midnight starting tomorrow for every period, so all of today is included when
+        /// the query compares with an inclusive upper bound.
+        /// </summary>
+        private DateTime? getToDatePeriod(DatePeriodType period)
+        {
+            return DateTime.Now.Date.AddDays(1);
+        }
+
+        public Chart GetChartData(string uniqueName, string datePeriodType, int branchId, string fromDate, string toDate)
+        {
+            DateTime? fDate = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : DateTime.Parse(fromDate);
+            DateTime? tDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
+            var dpt = (DatePeriodType)Enum.Parse(typeof(DatePeriodType), datePeriodType);
+            if (dpt != DatePeriodType.Custom)
+            {
+                fDate = getFromDatePeriod(dpt);
+                tDate = getToDatePeriod(dpt);
+            }
+            ReportController rc = new ReportController();
+            Chart chart = rc.GetSimpleChartData(fDate, tDate);
+            chart.Name = "تعداد ویرایشات بر اساس سرویس";
+            return chart;
+        }
+
+        public Chart GetComparativeChartData(string uniqueName, string datePeriodType, int branchId, string fromDate, string toDate)
+        {
+            DateTime? fDate = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : DateTime.Parse(fromDate);
+            // The previous dates start as the caller's own dates, so for Custom both series cover
+            // the same range.
+            DateTime? prevFDate = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : DateTime.Parse(fromDate);
+            DateTime? tDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
+            DateTime? prevTDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
+            var dpt = (DatePeriodType)Enum.Parse(typeof(DatePeriodType), datePeriodType);
+            if (dpt != DatePeriodType.Custom)
+            {
+                fDate = getFromDatePeriod(dpt);
+                prevFDate = getFromDatePeriod(dpt, true);
+                tDate = getToDatePeriod(dpt);
+                // The previous window ends where the current one starts, so the shared boundary
+                // instant falls inside both ranges under inclusive comparisons.
+                prevTDate = fDate;
+            }
+            ReportController rc = new ReportController();
+            Chart chart = rc.GetSimpleChartData(fDate, tDate);
+            // Only the first series is renamed, which relies on GetSimpleChartData returning
+            // exactly one series.
+            chart.Series.First().Name = dpt == DatePeriodType.Custom ? "مدت دلخواه" : GetCurrentPeriodName(dpt);
+            ChartSeri series = rc.GetSimpleChartData(prevFDate, prevTDate).Series.First();
+            series.Name = dpt == DatePeriodType.Custom ? "مدت مشابه قبلی" : GetPreviousPeriodName(dpt);
+            chart.Series.Add(series);
+            return chart;
+        }
+
+        /// <summary>
+        /// Labels are shown to users in Persian; Custom has no fixed label, so it returns an empty
+        /// string.
+        /// </summary>
+        public string GetCurrentPeriodName(DatePeriodType period)
+        {
+            switch (period)
+            {
+                case DatePeriodType.Today:
+                    return "امروز";
+                case DatePeriodType.Week:
+                    return "هفته جاری";
+                case DatePeriodType.Month:
+                    return "ماه جاری";
+                case DatePeriodType.Year:
+                    return "سال جاری";
+                case DatePeriodType.Custom:
+                default:
+                    return "";
+            }
+        }
+
+        public string GetPreviousPeriodName(DatePeriodType period)
+        {
+            switch (period)
+            {
+                case DatePeriodType.Today:
+                    return "دیروز";
+                case DatePeriodType.Week:
+                    return "هفته گذشته";
+                case DatePeriodType.Month:
+                    return "ماه گذشته";
+                case DatePeriodType.Year:
+                    return "سال گذشته";
+                case DatePeriodType.Custom:
+                default:
+                    return "";
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using Zennenex.Reporting.Base.Logic;
+using Zennenex.Reporting.POS.CurrentStatusReport.DataAccess;
+using Zennenex.Reporting.POS.CurrentStatusReport.Model;
+using Zennenex.Utility;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Zennenex.Reporting.POS.CurrentStatusReport.Logic
+{
+    public class ReportController : ReportControllerBase<FilterCollection>, ISummaryDataSupport<SummaryData>
+    {
+        private FilterCollection _filters;
+
+        public override FilterCollection Filters { get { return _filters; } }
+
+        public override string ReportName
+        {
+            get { return "CurrentStatusReport"; }
+        }
+
+        public ReportController()
+        {
+            this._filters = new FilterCollection();
+        }
+
+        public Model.SummaryData GetSummaryData(DateTime? fDate = null, DateTime? tDate = null)
+        {
+            DateTimeUtility dtUtility = new DateTimeUtility();
+            DateTime from = !fDate.HasValue ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, DatePeriodType.Today.ToString()) : fDate.Value;
+            DateTime to = !tDate.HasValue ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, DatePeriodType.CurrentWeek.ToString()) : tDate.Value;
+
+            Model.SummaryData summarydata = new DataAccess.CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString).GetSummaryData(from , to ,  this._filters.BranchId).FirstOrDefault();
+
+            return summarydata;
+        }
+
+        public ReportingAuthenticate_Result Authenticate(string userName, string password)
+        {
+            return new CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString).ReportingAuthenticate(userName, password).FirstOrDefault();
+        }
+
+        public IEnumerable<Model.Branch> GetBranches()
+        {
+            CurrentStatusReportEntities context = new CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString);
+            return context.Branches.ToList();
+        }
+
+    }
+}

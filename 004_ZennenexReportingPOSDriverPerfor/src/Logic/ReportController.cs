@@ -1,0 +1,223 @@
+using Zennenex.Reporting.Base.Logic;
+using Zennenex.Reporting.Base.Model;
+using Zennenex.Reporting.POS.DriverPerformanceReport.DataAccess;
+using Zennenex.Reporting.POS.DriverPerformanceReport.Model;
+using Zennenex.Utility;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Zennenex.Reporting.POS.DriverPerformanceReport.Logic
+{
+    public class ReportController : ReportControllerBase<FilterCollection>, ICompactDataSupport<CompactData>, ISimpleChartSupport, IComparativeChartSupport
+    {
+        private FilterCollection _filters;
+
+        
+        public override FilterCollection Filters
+        {
+            get
+            {
+                return _filters;
+            }
+        }
+
+
+        public override string ReportName
+        {
+            get
+            {
+                return "DriverPerformanceReport";
+            }
+        }
+
+        public ReportController() : base()
+        {
+            _filters = new FilterCollection();
+        }
+
+
+        public CompactData GetCompactData(DateTime? fDate = null, DateTime? tDate = null)
+        {
+            var dtUtil = new DateTimeUtility();
+
+            // A missing bound falls back to the start or end of the current period of the chosen
+            // type, taken from DateTime.Now.
+            var fromDate = !fDate.HasValue ? dtUtil.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : fDate.Value;
+            var toDate = !tDate.HasValue ? dtUtil.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
+
+
+            
+            
+            var dap = new DriverPerformanceReportEntities(Settings.ConnectionString);
+            
+            // ToList runs the procedure here, before the result leaves the method.
+            return new CompactData()
+            {
+                Drivers = dap.GetCompactData(fromDate, toDate, Filters.BranchId).ToList()
+            };
+        }
+
+        public Chart GetSimpleChartData(DateTime? fDate = null, DateTime? tDate = null)
+        {
+            var dtUtil = new DateTimeUtility();
+
+            var dap = new DriverPerformanceReportEntities(Settings.ConnectionString);
+
+            var fromDate = !fDate.HasValue ? dtUtil.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : fDate.Value;
+            var toDate = !tDate.HasValue ? dtUtil.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
+
+
+
+            var rawData = dap.GetChartData(fromDate, toDate, Filters.BranchId).ToList();
+
+
+
+
+            
+
+            Chart chart = new Chart() { Name = GetSimpleChartName() };
+
+
+            chart.Series.Add(new ChartSeri());
+
+            foreach(var item in rawData)
+            {
+                // One point per row; a null FactureCount throws here.
+                chart.Series[0].Points.Add(new ChartPoint(item.DriverName, item.FactureCount.Value));
+            }
+
+            // A single unnamed series.
+            chart.Series[0].Name = "";
+
+            return chart;
+
+
+        }
+
+        public Chart GetComarativeChartData(DateTime? fDate = null, DateTime? tDate = null)
+        {
+            var dtUtil = new DateTimeUtility();
+
+            var dap = new DriverPerformanceReportEntities(Settings.ConnectionString);
+            
+            var fromDate = !fDate.HasValue ? dtUtil.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : fDate.Value;
+            var toDate = !tDate.HasValue ? dtUtil.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
+
+
+
+            // With no dates the previous whole period is used. With explicit dates each bound
+            // shifts back one day via GetLastDateOfDay, so the previous range has the same length
+            // but overlaps by a day rather than moving back by the range length; 10–20 gives 9–19.
+            var previousFromDate = !fDate.HasValue ? dtUtil.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : dtUtil.GetLastDateOfDay(fDate.Value, -1);
+            // Each bound falls back on its own, so one explicit and one missing date mixes the two
+            // rules.
+            var previousToDate = !tDate.HasValue ? dtUtil.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : dtUtil.GetLastDateOfDay(tDate.Value, -1);
+
+
+
+
+            var currentPeriodRawData = dap.GetChartData(fromDate, toDate, Filters.BranchId).ToList();
+            var previousPeriodRawData = dap.GetChartData(previousFromDate, previousToDate, Filters.BranchId).ToList();
+
+            ChartSeri serie1 = new ChartSeri();
+            ChartSeri serie2 = new ChartSeri();
+
+
+            // Both series get a point for every driver in the same order, so the chart's
+            // categories line up; the previous count is 0 when the driver had no deliveries then.
+            for (int i = 0; i < currentPeriodRawData.Count; i++)
+            {
+                serie1.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, currentPeriodRawData[i].FactureCount.Value));
+
+
+                // Matching is by DriverId; if a driver appears twice, only the first previous row
+                // is used.
+                if (previousPeriodRawData.Where(d => d.DriverId == currentPeriodRawData[i].DriverId).Any())
+                {
+                    serie2.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, previousPeriodRawData.Where(d => d.DriverId == currentPeriodRawData[i].DriverId).First().FactureCount.Value));
+
+                }
+                else
+                {
+                    serie2.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, 0));
+                }
+            }
+
+            // Drivers seen only in the previous period are appended with 0 in the current series,
+            // keeping both series the same length.
+            for (int i = 0; i < previousPeriodRawData.Count; i++)
+            {
+                if (!currentPeriodRawData.Where(d => d.DriverId == previousPeriodRawData[i].DriverId).Any())
+                {
+                    serie1.Points.Add(new ChartPoint(previousPeriodRawData[i].DriverName, 0));
+                    serie2.Points.Add(new ChartPoint(previousPeriodRawData[i].DriverName, previousPeriodRawData[i].FactureCount.Value));
+                }
+            }
+
+
+            serie2.Name = GetPreviousPeriodName();
+            serie1.Name = GetCurrentPeriodName();
+
+            // The previous series comes first, then the current one.
+            return new Chart() { Name = GetComparativeChartName(), Series = new List<ChartSeri>() { serie2, serie1 } };
+
+
+
+
+        }
+
+
+        public string GetSimpleChartName(string text = null)
+        {
+            // text is appended after a line break; null adds nothing.
+            return "نمودار کارکرد پیک ها \r\n" + text;
+        }
+
+        public string GetComparativeChartName()
+        {
+            return "نمودار مقایسه ای کارکرد پیک ها";
+        }
+
+        public string GetCurrentPeriodName()
+        {
+            switch (Filters.DatePeriodType)
+            {
+                case DatePeriodType.Day:
+                    return "امروز";
+                case DatePeriodType.Week:
+                    return "هفته جاری";
+                case DatePeriodType.Month:
+                    return "ماه جاری";
+                case DatePeriodType.Year:
+                    return "سال جاری";
+            }
+
+            // Any other period type gets an empty label.
+            return "";
+
+        }
+        public string GetPreviousPeriodName()
+        {
+            switch (Filters.DatePeriodType)
+            {
+                case DatePeriodType.Day:
+                    return "دیروز";
+                case DatePeriodType.Week:
+                    return "هفته گذشته";
+                case DatePeriodType.Month:
+                    return "ماه گذشته";
+                case DatePeriodType.Year:
+                    return "سال گذشته";
+            }
+
+            // Any other period type gets an empty label.
+            return "";
+        }
+
+
+
+
+    }
+
+}

@@ -1,0 +1,196 @@
+using Zennenex.Reporting.Base.Logic;
+using Zennenex.Reporting.Base.Model;
+using Zennenex.Reporting.POS.SaleOfRegionReport.DataAccess;
+using Zennenex.Reporting.POS.SaleOfRegionReport.Model;
+using Zennenex.Utility;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
+{
+    public class ReportController : ReportControllerBase<FilterCollection>,
+        ICompactDataSupport<CompactData>, ISimpleChartSupport, IComparativeChartSupport
+    {
+        private FilterCollection _filters;
+        public override FilterCollection Filters
+        {
+            get
+            {
+                return _filters;
+            }
+        }
+
+
+        public override string ReportName
+        {
+            get
+            {
+                return "SaleOfRegionReport";
+            }
+        }
+
+        public ReportController()
+        {
+            _filters = new FilterCollection();
+        }
+
+        public CompactData GetCompactData(DateTime? fDate = null, DateTime? tDate = null)
+        {
+            DateTimeUtility dtu = new DateTimeUtility();
+
+            // Null bounds resolve against DateTime.Now, so the same request can cover different
+            // ranges on different days.
+            DateTime fromDate = fDate == null ? dtu.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : fDate.Value;
+            DateTime toDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
+
+            // Branch is taken from the base filters; a new context is created per call and never
+            // disposed here.
+            var res = new SaleOfRegionReportEntities(Settings.ConnectionString).GetCompactData(fromDate, toDate, Filters.BranchId);
+
+            CompactData rs = new CompactData();
+            rs.Regions = res.ToList();
+
+            return rs;
+        }
+
+        public Chart GetSimpleChartData(DateTime? fDate = null, DateTime? tDate = null)
+        {
+            DateTimeUtility dtu = new DateTimeUtility();
+
+            DateTime fromDate = fDate == null ? dtu.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : fDate.Value;
+            DateTime toDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
+
+            var res = new SaleOfRegionReportEntities(Settings.ConnectionString).GetChartData(fromDate, toDate, Filters.BranchId).ToList();
+
+            Chart chart = new Chart()
+            {
+                Name = GetSimpleChartName()
+            };
+
+            chart.Series.Add(new ChartSeri());
+
+            foreach (var item in res)
+            {
+                // A region whose count comes back null makes .Value throw, failing the whole
+                // chart.
+                chart.Series[0].Points.Add(new ChartPoint(item.RegionName, item.FactureCount.Value));
+            }
+
+            // One unnamed series; the chart has no legend text for it.
+            chart.Series[0].Name = "";
+
+            return chart;
+        }
+
+        public Chart GetComarativeChartData(DateTime? fDate = null, DateTime? tDate = null)
+        {
+            SaleOfRegionReportEntities db = new SaleOfRegionReportEntities(Settings.ConnectionString);
+
+            DateTimeUtility dtu = new DateTimeUtility();
+
+            DateTime fromDate = fDate == null ? dtu.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : fDate.Value;
+            DateTime toDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
+
+            // For period types the previous range is the same period shifted back one; for
+            // explicit dates each bound shifts back one day, e.g. 10th to 20th becomes 9th to
+            // 19th.
+            DateTime previousPeriodFromDate = fDate == null ? dtu.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : dtu.GetLastDateOfDay(fDate.Value, -1);
+            DateTime previousPeriodToDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : dtu.GetLastDateOfDay(tDate.Value, -1);
+
+            // Both queries run on the same context, one after the other.
+            var currentPeriodRawData = db.GetChartData(fromDate, toDate, Filters.BranchId).ToList();
+            var previousPeriodRawData = db.GetChartData(previousPeriodFromDate, previousPeriodToDate, Filters.BranchId).ToList();
+
+            ChartSeri series1 = new ChartSeri();
+            ChartSeri series2 = new ChartSeri();
+
+            // Aligns the two series point by point by region: every current region gets a previous
+            // value, 0 if absent there. With duplicates the first previous match wins.
+            for (int i = 0; i < currentPeriodRawData.Count; i++)
+            {
+                series1.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, currentPeriodRawData[i].FactureCount.Value));
+                if (previousPeriodRawData.Where(d => d.RegionId == currentPeriodRawData[i].RegionId).Any())
+                {
+                    series2.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, previousPeriodRawData.Where(d => d.RegionId == currentPeriodRawData[i].RegionId).First().FactureCount.Value));
+                }
+                else
+                {
+                    series2.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, 0));
+                }
+            }
+
+            // Adds regions that appear only in the previous period, with 0 for the current value,
+            // so both series keep equal length and order.
+            for (int i = 0; i < previousPeriodRawData.Count; i++)
+            {
+                if (!currentPeriodRawData.Where(d => d.RegionId == previousPeriodRawData[i].RegionId).Any())
+                {
+                    series1.Points.Add(new ChartPoint(previousPeriodRawData[i].RegionName, 0));
+                    series2.Points.Add(new ChartPoint(previousPeriodRawData[i].RegionName, previousPeriodRawData[i].FactureCount.Value));
+                }
+            }
+
+            series2.Name = GetPreviousPeriodName();
+            series1.Name = GetCurrentPeriodName();
+
+            // Previous series comes first, then current; consumers relying on index must keep this
+            // order.
+            return new Chart()
+            {
+                Name = GetComparativeChartName(),
+                Series = new List<ChartSeri>()
+                {
+                    series2,
+                    series1
+                }
+            };
+        }
+
+        public string GetSimpleChartName(string text = null)
+        {
+            // A null text leaves the title ending in the line break alone.
+            return "نمودار فروش مناطق \r\n" + text;
+        }
+
+        public string GetComparativeChartName()
+        {
+            return "نمودار مقایسه ای فروش مناطق";
+        }
+
+        public string GetCurrentPeriodName()
+        {
+            // Explicit-date and other period types get an empty series name.
+            switch (Filters.DatePeriodType)
+            {
+                case DatePeriodType.Today:
+                    return "امروز";
+                case DatePeriodType.ThisWeek:
+                    return "هفته جاری";
+                case DatePeriodType.ThisMonth:
+                    return "ماه جاری";
+                case DatePeriodType.ThisYear:
+                    return "سال جاری";
+                default:
+                    return "";
+            }
+        }
+
+        public string GetPreviousPeriodName()
+        {
+            switch (Filters.DatePeriodType)
+            {
+                case DatePeriodType.Today:
+                    return "دیروز";
+                case DatePeriodType.ThisWeek:
+                    return "هفته گذشته";
+                case DatePeriodType.ThisMonth:
+                    return "ماه گذشته";
+                case DatePeriodType.ThisYear:
+                    return "سال گذشته";
+                default:
+                    return "";
+            }
+        }
+    }
+}
