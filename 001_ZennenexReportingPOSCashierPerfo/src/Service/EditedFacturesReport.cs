@@ -31,7 +31,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
             var dpt = (DatePeriodType)Enum.Parse(typeof(DatePeriodType), datePeriodType);
             // Any preset period replaces the caller's dates, so fromDate and toDate only matter
             // for Custom.
-            if (dpt != DatePeriodType.Custom)
+            if (dpt != DatePeriodType.CustomDate)
             {
                 fDate = getFromDatePeriod(dpt);
                 tDate = getToDatePeriod(dpt);
@@ -50,19 +50,19 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
         {
             switch (period)
             {
-                case DatePeriodType.Today:
+                case DatePeriodType.Daily:
                     return prevousPeriod == false ? DateTime.Now.Date : DateTime.Now.Date.AddDays(-1);
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     // Week is a rolling seven days, not a calendar week: on the 20th the current
                     // window starts on the 13th and the previous one on the 6th.
                     return prevousPeriod == false ? DateTime.Now.Date.AddDays(-7) : DateTime.Now.Date.AddDays(-14);
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     // AddMonths clamps to the month's last day, so from March 31 the current
                     // window starts on February 28 or 29.
                     return prevousPeriod == false ? DateTime.Now.Date.AddMonths(-1) : DateTime.Now.Date.AddMonths(-2);
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return prevousPeriod == false ? DateTime.Now.Date.AddYears(-1) : DateTime.Now.Date.AddYears(-2);
-                case DatePeriodType.Custom:
+                case DatePeriodType.CustomDate:
                     return null;
                 default:
                     return null;
@@ -83,7 +83,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
             DateTime? fDate = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : DateTime.Parse(fromDate);
             DateTime? tDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
             var dpt = (DatePeriodType)Enum.Parse(typeof(DatePeriodType), datePeriodType);
-            if (dpt != DatePeriodType.Custom)
+            if (dpt != DatePeriodType.CustomDate)
             {
                 fDate = getFromDatePeriod(dpt);
                 tDate = getToDatePeriod(dpt);
@@ -103,7 +103,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
             DateTime? tDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
             DateTime? prevTDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
             var dpt = (DatePeriodType)Enum.Parse(typeof(DatePeriodType), datePeriodType);
-            if (dpt != DatePeriodType.Custom)
+            if (dpt != DatePeriodType.CustomDate)
             {
                 fDate = getFromDatePeriod(dpt);
                 prevFDate = getFromDatePeriod(dpt, true);
@@ -116,9 +116,9 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
             Chart chart = rc.GetSimpleChartData(fDate, tDate);
             // Only the first series is renamed, which relies on GetSimpleChartData returning
             // exactly one series.
-            chart.Series.First().Name = dpt == DatePeriodType.Custom ? "مدت دلخواه" : GetCurrentPeriodName(dpt);
+            chart.Series.First().Name = dpt == DatePeriodType.CustomDate ? "مدت دلخواه" : GetCurrentPeriodName(dpt);
             ChartSeri series = rc.GetSimpleChartData(prevFDate, prevTDate).Series.First();
-            series.Name = dpt == DatePeriodType.Custom ? "مدت مشابه قبلی" : GetPreviousPeriodName(dpt);
+            series.Name = dpt == DatePeriodType.CustomDate ? "مدت مشابه قبلی" : GetPreviousPeriodName(dpt);
             chart.Series.Add(series);
             return chart;
         }
@@ -131,15 +131,15 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
         {
             switch (period)
             {
-                case DatePeriodType.Today:
+                case DatePeriodType.Daily:
                     return "امروز";
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     return "هفته جاری";
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     return "ماه جاری";
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return "سال جاری";
-                case DatePeriodType.Custom:
+                case DatePeriodType.CustomDate:
                 default:
                     return "";
             }
@@ -149,15 +149,15 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
         {
             switch (period)
             {
-                case DatePeriodType.Today:
+                case DatePeriodType.Daily:
                     return "دیروز";
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     return "هفته گذشته";
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     return "ماه گذشته";
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return "سال گذشته";
-                case DatePeriodType.Custom:
+                case DatePeriodType.CustomDate:
                 default:
                     return "";
             }

@@ -27,8 +27,8 @@ namespace Zennenex.Reporting.POS.CurrentStatusReport.Logic
         public Model.SummaryData GetSummaryData(DateTime? fDate = null, DateTime? tDate = null)
         {
             DateTimeUtility dtUtility = new DateTimeUtility();
-            DateTime from = !fDate.HasValue ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, DatePeriodType.Today.ToString()) : fDate.Value;
-            DateTime to = !tDate.HasValue ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, DatePeriodType.CurrentWeek.ToString()) : tDate.Value;
+            DateTime from = !fDate.HasValue ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, DatePeriodType.Daily.ToString()) : fDate.Value;
+            DateTime to = !tDate.HasValue ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, DatePeriodType.Weekly.ToString()) : tDate.Value;
 
             Model.SummaryData summarydata = new DataAccess.CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString).GetSummaryData(from , to ,  this._filters.BranchId).FirstOrDefault();
 

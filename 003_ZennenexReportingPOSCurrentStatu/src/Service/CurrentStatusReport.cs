@@ -22,7 +22,7 @@ namespace Zennenex.Reporting.POS.CurrentStatusReport.Service
         {
             AuthenticateResultModel result = new AuthenticateResultModel();
             var controller = new ReportController();
-            ReportingAuthenticate_Result authenticateResult = controller.Authenticate(userName, EncryptDecryptUtility.EncryptString(password, "<ENCRYPTION_KEY>"));
+            ReportingAuthenticate_Result authenticateResult = controller.Authenticate(userName, DesStringCipher.Encrypt(password));
             if (authenticateResult == null)
             {
                 result.IsAuthenticate = false;

@@ -183,13 +183,13 @@ namespace Zennenex.Reporting.POS.DriverPerformanceReport.Logic
         {
             switch (Filters.DatePeriodType)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Daily:
                     return "امروز";
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     return "هفته جاری";
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     return "ماه جاری";
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return "سال جاری";
             }
 
@@ -201,13 +201,13 @@ namespace Zennenex.Reporting.POS.DriverPerformanceReport.Logic
         {
             switch (Filters.DatePeriodType)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Daily:
                     return "دیروز";
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     return "هفته گذشته";
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     return "ماه گذشته";
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return "سال گذشته";
             }
 

@@ -163,13 +163,13 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
             // Explicit-date and other period types get an empty series name.
             switch (Filters.DatePeriodType)
             {
-                case DatePeriodType.Today:
+                case DatePeriodType.Daily:
                     return "امروز";
-                case DatePeriodType.ThisWeek:
+                case DatePeriodType.Weekly:
                     return "هفته جاری";
-                case DatePeriodType.ThisMonth:
+                case DatePeriodType.Monthly:
                     return "ماه جاری";
-                case DatePeriodType.ThisYear:
+                case DatePeriodType.Yearly:
                     return "سال جاری";
                 default:
                     return "";
@@ -180,13 +180,13 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
         {
             switch (Filters.DatePeriodType)
             {
-                case DatePeriodType.Today:
+                case DatePeriodType.Daily:
                     return "دیروز";
-                case DatePeriodType.ThisWeek:
+                case DatePeriodType.Weekly:
                     return "هفته گذشته";
-                case DatePeriodType.ThisMonth:
+                case DatePeriodType.Monthly:
                     return "ماه گذشته";
-                case DatePeriodType.ThisYear:
+                case DatePeriodType.Yearly:
                     return "سال گذشته";
                 default:
                     return "";

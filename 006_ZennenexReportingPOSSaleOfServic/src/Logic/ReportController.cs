@@ -241,13 +241,13 @@ namespace Zennenex.Reporting.POS.SaleOfServiceKindReport.Logic
         {
             switch (_filters.DatePeriodType)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Daily:
                     return "امروز";
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     return "هفته جاری";
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     return "ماه جاری";
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return "سال جاری";
                 default:
                     return "";
@@ -258,13 +258,13 @@ namespace Zennenex.Reporting.POS.SaleOfServiceKindReport.Logic
         {
             switch (_filters.DatePeriodType)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Daily:
                     return "دیروز";
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     return "هفته گذشته";
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     return "ماه گذشته";
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return "سال گذشته";
                 default:
                     return "";

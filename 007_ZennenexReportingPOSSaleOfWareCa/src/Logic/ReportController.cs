@@ -1,5 +1,4 @@
 using Zennenex.Reporting.Base.Logic;
-using Zennenex.Reporting.Base.ReportDefinition.DataAccess;
 using Zennenex.Reporting.POS.SaleOfWareCategoryReport.DataAccess;
 using Zennenex.Reporting.POS.SaleOfWareCategoryReport.Model;
 using Zennenex.Reporting.Base.Model;

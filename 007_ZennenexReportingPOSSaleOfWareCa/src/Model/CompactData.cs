@@ -1,5 +1,4 @@
 using Zennenex.Reporting.Base.Model;
-using Zennenex.Reporting.Base.Service;
 using System.Collections.Generic;
 
 namespace Zennenex.Reporting.POS.SaleOfWareCategoryReport.Model

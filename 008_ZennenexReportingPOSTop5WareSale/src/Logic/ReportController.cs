@@ -77,8 +77,8 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
             // With no dates the previous period is the same period type shifted back by one; with
             // given dates each bound is only moved back one day through GetLastDateOfDay, so a
             // custom range of a week compares to a range offset by a single day.
-            DateTime previousPeriodFirstDate = (fDate == null ? dateTimeUtility.GetFirstDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), last: -1) : dateTimeUtility.GetLastDateOfDay(fDate.Value, -1));
-            DateTime previousPeriodLastDate = (tDate == null ? dateTimeUtility.GetLastDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), last: -1) : dateTimeUtility.GetLastDateOfDay(tDate.Value, -1));
+            DateTime previousPeriodFirstDate = (fDate == null ? dateTimeUtility.GetFirstDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), periodOffset: -1) : dateTimeUtility.GetLastDateOfDay(fDate.Value, -1));
+            DateTime previousPeriodLastDate = (tDate == null ? dateTimeUtility.GetLastDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), periodOffset: -1) : dateTimeUtility.GetLastDateOfDay(tDate.Value, -1));
 
             //داده های جاری
             List<ChartData> currentPeriodRawData = top5WareSaleReportEntities.GetChartData(currentPeriodFirstDate, currentPeriodLastDate, _filters.BranchId).ToList();
@@ -141,13 +141,13 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
         {
             switch (_filters.DatePeriodType)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Daily:
                     return "امروز";
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     return "هفته جاری";
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     return "ماه جاری";
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return "سال جاری";
                 default:
                     // A custom range has no period name, so its series name is empty.
@@ -159,13 +159,13 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
         {
             switch (_filters.DatePeriodType)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Daily:
                     return "دیروز";
-                case DatePeriodType.Week:
+                case DatePeriodType.Weekly:
                     return "هفته گذشته";
-                case DatePeriodType.Month:
+                case DatePeriodType.Monthly:
                     return "ماه گذشته";
-                case DatePeriodType.Year:
+                case DatePeriodType.Yearly:
                     return "سال گذشته";
                 default:
                     // Custom ranges get an empty name here as well.
