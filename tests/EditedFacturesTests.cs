@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic;
 using Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service;
 using static Reporting.Tests.StandIn;
 
@@ -22,8 +23,8 @@ namespace Reporting.Tests
         private void Invoices()
         {
             _db.Reset(
-                "INSERT INTO FACTURE_LAST_VERSION (FACTURE_ID, FACTURE_LAST_VERSION_VERSION_IN, BRANCH_ID, USERS_ID, FACTURE_TIMEDATE_DT, FACTURE_SERVICE_KIND_IN) VALUES " +
-                "(1, 2, 1, 2, " + D(Day.AddHours(9)) + ", 0), (2, 3, 1, 1, " + D(Day.AddHours(10)) + ", 2), (3, 1, 1, 2, " + D(Day.AddHours(11)) + ", 0)",
+                "INSERT INTO FACTURE_LAST_VERSION (FACTURE_ID, FACTURE_LAST_VERSION_VERSION_IN, BRANCH_ID, USERS_ID, FACTURE_PAYOFF_USERS_ID, FACTURE_TIMEDATE_DT, FACTURE_SERVICE_KIND_IN, TABLE_ID, GARCON_ID) VALUES " +
+                "(1, 2, 1, 2, 2, " + D(Day.AddHours(9)) + ", 0, 1, 1), (2, 3, 1, 1, 1, " + D(Day.AddHours(10)) + ", 2, NULL, NULL), (3, 1, 1, 2, 2, " + D(Day.AddHours(11)) + ", 0, 1, 1)",
                 "INSERT INTO FACTURE_VERSION VALUES " +
                 "(1, 1, 1, 2, " + D(Day.AddHours(9)) + ", 100000, 0, 5000, 9000, 1, 1), (1, 2, 1, 2, " + D(Day.AddHours(9.5)) + ", 120000, 1000, 6000, 9500, NULL, 2), " +
                 "(2, 1, 1, 2, " + D(Day.AddHours(10)) + ", 50000, 0, 0, 4500, 1, 1), (2, 2, 1, 2, " + D(Day.AddHours(10.2)) + ", 40000, 0, 0, 3600, 1, 1), " +
@@ -83,6 +84,59 @@ namespace Reporting.Tests
             Assert.Equal(0, chart.Series[0].Points.Single(p => p.Name == "ارسال").Value);
             Assert.Equal(2, chart.Series[1].Points.Single(p => p.Name == "ارسال").Value);
             Assert.Equal(0, chart.Series[1].Points.Single(p => p.Name == "بسته بندی").Value);
+        }
+
+        [Fact]
+        public void SummaryCountsPositiveAndNegativeEditsPerKind()
+        {
+            Invoices();
+            var summary = _service.GetSummaryData("2024-01-10 00:00:00", "2024-01-11 00:00:00", "");
+
+            Assert.Equal(1, summary.Service0PositiveEdited);
+            Assert.Equal(1, summary.Service2NegativeEdited);
+            Assert.Equal(0, summary.Service0NegativeEdited + summary.Service1PositiveEdited + summary.Service1NegativeEdited + summary.Service2PositiveEdited);
+            Assert.Equal(1, summary.TotalPositiveEdited);
+            Assert.Equal(2, summary.TotalEdited);
+
+            summary = _service.GetSummaryData("2024-01-10 00:00:00", "2024-01-11 00:00:00", "2");
+            Assert.Equal(0, summary.TotalPositiveEdited);
+            Assert.Equal(1, summary.TotalNegativeEdited);
+        }
+
+        [Fact]
+        public void DetailsHoldTheFirstAndLastVersionOfEachEditedInvoice()
+        {
+            Invoices();
+            var controller = new ReportController();
+            var details = controller.GetDetailsData(Day, Day.AddDays(1));
+
+            Assert.Equal(new[] { 1, 2 }, details.Select(d => d.FactureId));
+            var d2 = details[1];
+            Assert.Equal(2, d2.ServiceKind);
+            Assert.Equal("صندوقدار", d2.FirstUserName);
+            Assert.Equal(50000, d2.FirstTotalPrice);
+            Assert.Equal(1, d2.LastUserId);
+            Assert.Equal("مدیر سیستم", d2.LastUserName);
+            Assert.Equal(30000, d2.LastTotalPrice);
+            Assert.Equal(2, d2.EditCount);
+            Assert.Equal(-20000, d2.PriceChange);
+            Assert.Equal("1402/10/20 10:00:00", d2.FirstDatePersian);
+            Assert.Equal("1402/10/20 10:24:00", d2.LastDatePersian);
+            Assert.Equal(0, d2.TableId);
+            Assert.Equal("میز 1", details[0].TableName);
+            Assert.Equal("گارسن یک", details[0].GarconName);
+        }
+
+        [Fact]
+        public void AUserFilterLimitsTheDetails()
+        {
+            Invoices();
+            var controller = new ReportController();
+            controller.Filters.PayoffUserId = 1;
+            Assert.Equal(new[] { 2 }, controller.GetDetailsData(Day, Day.AddDays(1)).Select(d => d.FactureId));
+            controller.Filters.PayoffUserId = null;
+            controller.Filters.OwnerUserId = 1;
+            Assert.Empty(controller.GetDetailsData(Day, Day.AddDays(1)));
         }
 
         [Fact]

@@ -113,15 +113,24 @@ namespace SqlServerStandIn
                 {
                     var output = new MemoryStream();
                     var reply = new BinaryWriter(output, Encoding.Unicode);
-                    switch (type)
+                    try
                     {
-                        case 0x12: WritePrelogin(reply); break;
-                        case 0x10: WriteLogin(reply); break;
-                        case 0x01: Batch(message, reply); break;
-                        case 0x03: Rpc(message, reply); break;
-                        case 0x0E: TransactionRequest(message, reply); break;
-                        case 0x06: WriteDone(reply, 0xFD, 0x0020, 0); break;
-                        default: continue;
+                        switch (type)
+                        {
+                            case 0x12: WritePrelogin(reply); break;
+                            case 0x10: WriteLogin(reply); break;
+                            case 0x01: Batch(message, reply); break;
+                            case 0x03: Rpc(message, reply); break;
+                            case 0x0E: TransactionRequest(message, reply); break;
+                            case 0x06: WriteDone(reply, 0xFD, 0x0020, 0); break;
+                            default: continue;
+                        }
+                    }
+                    catch (Exception e) when (!(e is IOException))
+                    {
+                        output.SetLength(0);
+                        WriteError(reply, e.Message);
+                        WriteDone(reply, 0xFD, 0x0002, 0);
                     }
                     WriteMessage(output.ToArray());
                 }
@@ -416,7 +425,7 @@ namespace SqlServerStandIn
         #endregion
 
         #region Values
-        /// <summary>Reads a parameter's TYPE_INFO and value: int, bit, float, datetime, (n)varchar, varbinary.</summary>
+        /// <summary>Reads a parameter's TYPE_INFO and value: int, bit, float, datetime(2), (n)varchar, varbinary.</summary>
         private static object ReadValue(BinaryReader r)
         {
             byte type = r.ReadByte();
@@ -462,6 +471,14 @@ namespace SqlServerStandIn
                         data = r.ReadBytes(size);
                     }
                     return type == VarBinary ? (object)data : (type == NVarChar ? Encoding.Unicode : Encoding.UTF8).GetString(data);
+                case 0x2A:
+                    int scale = r.ReadByte();
+                    int size2 = r.ReadByte();
+                    if (size2 == 0)
+                        return null;
+                    var time = r.ReadBytes(size2 - 3).Concat(new byte[8]).ToArray();
+                    var days = r.ReadBytes(3).Concat(new byte[1]).ToArray();
+                    return new DateTime(1, 1, 1).AddDays(BitConverter.ToInt32(days, 0)).AddTicks(BitConverter.ToInt64(time, 0) * (long)Math.Pow(10, 7 - scale));
                 default:
                     throw new NotSupportedException("Parameter type 0x" + type.ToString("X2") + " is not supported by the stand-in.");
             }

@@ -34,6 +34,16 @@ CREATE TABLE FACTURE_VERSION (FACTURE_ID INT, FACTURE_VERSION_IN INT, BRANCH_ID 
 -- The item rows of each invoice version.
 CREATE TABLE FACTURE_CONTAINER (FACTURE_ID INT, FACTURE_VERSION_IN INT, WARE_ID INT, WARE_PRICE_IN INT,
     WARE_QUANTITY_VC REAL, FACTURE_CONTAINER_DESCRIPTION_VC TEXT);
+-- Each edited invoice with its first and last version: owner (first user), date and total of each.
+CREATE VIEW EDITED_FACTURE_VIEW AS
+SELECT l.FACTURE_ID, l.FACTURE_SERVICE_KIND_IN, l.FACTURE_TIMEDATE_DT, l.FACTURE_PAYOFF_USERS_ID, l.TABLE_ID,
+    l.GARCON_ID, l.MEMBER_ID, l.DRIVER_ID, l.FACTURE_LAST_VERSION_VERSION_IN - 1 AS EDIT_COUNT,
+    f.USERS_ID AS FIRST_USER, f.FACTURE_EDIT_TIMEDATE_DT AS FIRST_DATE, f.FACTURE_TOTAL_PRICE_IN AS FIRST_TOTAL,
+    v.USERS_ID AS LAST_USER, v.FACTURE_EDIT_TIMEDATE_DT AS LAST_DATE, v.FACTURE_TOTAL_PRICE_IN AS LAST_TOTAL
+FROM FACTURE_LAST_VERSION l
+    INNER JOIN FACTURE_VERSION f ON f.FACTURE_ID = l.FACTURE_ID AND f.FACTURE_VERSION_IN = 1
+    INNER JOIN FACTURE_VERSION v ON v.FACTURE_ID = l.FACTURE_ID AND v.FACTURE_VERSION_IN = l.FACTURE_LAST_VERSION_VERSION_IN
+WHERE l.FACTURE_LAST_VERSION_VERSION_IN > 1;
 GO
 -- Sample data, dated relative to now. Users: admin/admin (an RM user) and cashier/cashier.
 INSERT INTO Branch (Id, Name) VALUES (1, 'شعبه مرکزی'), (2, 'شعبه غرب');
@@ -96,4 +106,47 @@ SELECT c.FACTURE_ID, c.FACTURE_VERSION_IN, c.WARE_ID, w.WARE_NAME_VC, c.WARE_PRI
 FROM FACTURE_CONTAINER c INNER JOIN EDITED_FACTURE e ON e.FACTURE_ID = c.FACTURE_ID
     LEFT JOIN WARE w ON w.WARE_ID = c.WARE_ID
 ORDER BY c.FACTURE_ID, c.FACTURE_VERSION_IN;
+GO
+-- Edited invoices (001). Each takes FromDate, ToDate (the last edit in the range), FromFactureId,
+-- ToFactureId, OwnerUserId (who created the invoice), PayoffUserId (who settled it) and
+-- OnlyCreatedFactures (the invoice also created in the range); a NULL filter does not limit.
+-- An edit is positive when the last total is above the first, negative when below.
+CREATE PROCEDURE EditedFacturesReport.GetChartData AS
+SELECT k.ServiceKindId, k.ServiceKindName,
+    (SELECT COUNT(*) FROM EDITED_FACTURE_VIEW WHERE (@FromDate IS NULL OR LAST_DATE >= @FromDate) AND (@ToDate IS NULL OR LAST_DATE < @ToDate)
+    AND (@FromFactureId IS NULL OR FACTURE_ID >= @FromFactureId) AND (@ToFactureId IS NULL OR FACTURE_ID <= @ToFactureId)
+    AND (@OwnerUserId IS NULL OR FIRST_USER = @OwnerUserId) AND (@PayoffUserId IS NULL OR FACTURE_PAYOFF_USERS_ID = @PayoffUserId)
+    AND (IFNULL(@OnlyCreatedFactures, 0) = 0 OR ((@FromDate IS NULL OR FACTURE_TIMEDATE_DT >= @FromDate) AND (@ToDate IS NULL OR FACTURE_TIMEDATE_DT < @ToDate))) AND FACTURE_SERVICE_KIND_IN = k.ServiceKindId AND LAST_TOTAL < FIRST_TOTAL) AS NegativeEditedFacturesCount,
+    (SELECT COUNT(*) FROM EDITED_FACTURE_VIEW WHERE (@FromDate IS NULL OR LAST_DATE >= @FromDate) AND (@ToDate IS NULL OR LAST_DATE < @ToDate)
+    AND (@FromFactureId IS NULL OR FACTURE_ID >= @FromFactureId) AND (@ToFactureId IS NULL OR FACTURE_ID <= @ToFactureId)
+    AND (@OwnerUserId IS NULL OR FIRST_USER = @OwnerUserId) AND (@PayoffUserId IS NULL OR FACTURE_PAYOFF_USERS_ID = @PayoffUserId)
+    AND (IFNULL(@OnlyCreatedFactures, 0) = 0 OR ((@FromDate IS NULL OR FACTURE_TIMEDATE_DT >= @FromDate) AND (@ToDate IS NULL OR FACTURE_TIMEDATE_DT < @ToDate))) AND FACTURE_SERVICE_KIND_IN = k.ServiceKindId AND LAST_TOTAL > FIRST_TOTAL) AS PositiveEditedFacturesCount
+FROM (SELECT 0 AS ServiceKindId, 'سالن' AS ServiceKindName UNION ALL SELECT 1, 'بسته بندی' UNION ALL SELECT 2, 'ارسال') k;
+GO
+CREATE PROCEDURE EditedFacturesReport.GetDetailsData AS
+SELECT e.FACTURE_ID AS FactureId, e.FACTURE_SERVICE_KIND_IN AS ServiceKind, IFNULL(e.TABLE_ID, 0) AS TableId, t.TABLE_NAME_VC AS TableName,
+    IFNULL(e.GARCON_ID, 0) AS GarconId, g.GARCON_NAME_VC AS GarconName, IFNULL(e.MEMBER_ID, 0) AS MemberId, m.MEMBER_NAME_VC AS MemberName,
+    IFNULL(e.DRIVER_ID, 0) AS DriverId, d.DRIVER_NAME_VC AS DriverName, e.FIRST_DATE AS FirstDate, e.FIRST_USER AS FirstUserId,
+    fu.USERS_FULL_NAME_VC AS FirstUserName, e.FIRST_TOTAL AS FirstTotalPrice, e.LAST_DATE AS LastDate, e.LAST_USER AS LastUserId,
+    lu.USERS_FULL_NAME_VC AS LastUserName, e.LAST_TOTAL AS LastTotalPrice, e.EDIT_COUNT AS EditCount
+FROM (SELECT * FROM EDITED_FACTURE_VIEW WHERE (@FromDate IS NULL OR LAST_DATE >= @FromDate) AND (@ToDate IS NULL OR LAST_DATE < @ToDate)
+    AND (@FromFactureId IS NULL OR FACTURE_ID >= @FromFactureId) AND (@ToFactureId IS NULL OR FACTURE_ID <= @ToFactureId)
+    AND (@OwnerUserId IS NULL OR FIRST_USER = @OwnerUserId) AND (@PayoffUserId IS NULL OR FACTURE_PAYOFF_USERS_ID = @PayoffUserId)
+    AND (IFNULL(@OnlyCreatedFactures, 0) = 0 OR ((@FromDate IS NULL OR FACTURE_TIMEDATE_DT >= @FromDate) AND (@ToDate IS NULL OR FACTURE_TIMEDATE_DT < @ToDate)))) e
+    LEFT JOIN POS_TABLE t ON t.TABLE_ID = e.TABLE_ID LEFT JOIN GARCON g ON g.GARCON_ID = e.GARCON_ID
+    LEFT JOIN MEMBER m ON m.MEMBER_ID = e.MEMBER_ID LEFT JOIN DRIVER d ON d.DRIVER_ID = e.DRIVER_ID
+    LEFT JOIN USERS fu ON fu.USERS_ID = e.FIRST_USER LEFT JOIN USERS lu ON lu.USERS_ID = e.LAST_USER
+ORDER BY e.FACTURE_ID;
+GO
+CREATE PROCEDURE EditedFacturesReport.GetSummaryData AS
+SELECT IFNULL(SUM(FACTURE_SERVICE_KIND_IN = 0 AND LAST_TOTAL > FIRST_TOTAL), 0) AS Service0PositiveEdited,
+    IFNULL(SUM(FACTURE_SERVICE_KIND_IN = 0 AND LAST_TOTAL < FIRST_TOTAL), 0) AS Service0NegativeEdited,
+    IFNULL(SUM(FACTURE_SERVICE_KIND_IN = 1 AND LAST_TOTAL > FIRST_TOTAL), 0) AS Service1PositiveEdited,
+    IFNULL(SUM(FACTURE_SERVICE_KIND_IN = 1 AND LAST_TOTAL < FIRST_TOTAL), 0) AS Service1NegativeEdited,
+    IFNULL(SUM(FACTURE_SERVICE_KIND_IN = 2 AND LAST_TOTAL > FIRST_TOTAL), 0) AS Service2PositiveEdited,
+    IFNULL(SUM(FACTURE_SERVICE_KIND_IN = 2 AND LAST_TOTAL < FIRST_TOTAL), 0) AS Service2NegativeEdited
+FROM EDITED_FACTURE_VIEW WHERE (@FromDate IS NULL OR LAST_DATE >= @FromDate) AND (@ToDate IS NULL OR LAST_DATE < @ToDate)
+    AND (@FromFactureId IS NULL OR FACTURE_ID >= @FromFactureId) AND (@ToFactureId IS NULL OR FACTURE_ID <= @ToFactureId)
+    AND (@OwnerUserId IS NULL OR FIRST_USER = @OwnerUserId) AND (@PayoffUserId IS NULL OR FACTURE_PAYOFF_USERS_ID = @PayoffUserId)
+    AND (IFNULL(@OnlyCreatedFactures, 0) = 0 OR ((@FromDate IS NULL OR FACTURE_TIMEDATE_DT >= @FromDate) AND (@ToDate IS NULL OR FACTURE_TIMEDATE_DT < @ToDate)));
 GO

@@ -11,8 +11,8 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
     {
         public DateTime FromDate
         {
-            // Every entry starts as null, so reading any getter before its setter is called throws
-            // NullReferenceException when unboxing to a value type.
+            // Every entry starts as null, so reading a date getter before its setter is called throws
+            // NullReferenceException when unboxing; the id and flag getters give null instead.
             get { return (DateTime)this["FromDate"]; }
             set { this["FromDate"] = value; }
         }
@@ -23,33 +23,33 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
             set { this["ToDate"] = value; }
         }
 
-        public int FromFactureId
+        public int? FromFactureId
         {
-            get { return (int)this["FromFactureId"]; }
+            get { return (int?)this["FromFactureId"]; }
             set { this["FromFactureId"] = value; }
         }
 
-        public int ToFactureId
+        public int? ToFactureId
         {
-            get { return (int)this["ToFactureId"]; }
+            get { return (int?)this["ToFactureId"]; }
             set { this["ToFactureId"] = value; }
         }
 
-        public int OwnerUserId
+        public int? OwnerUserId
         {
-            get { return (int)this["OwnerUserId"]; }
+            get { return (int?)this["OwnerUserId"]; }
             set { this["OwnerUserId"] = value; }
         }
 
-        public int PayoffUserId
+        public int? PayoffUserId
         {
-            get { return (int)this["PayoffUserId"]; }
+            get { return (int?)this["PayoffUserId"]; }
             set { this["PayoffUserId"] = value; }
         }
 
-        public bool OnlyCreatedFactures
+        public bool? OnlyCreatedFactures
         {
-            get { return (bool)this["OnlyCreatedFactures"]; }
+            get { return (bool?)this["OnlyCreatedFactures"]; }
             set { this["OnlyCreatedFactures"] = value; }
         }
 

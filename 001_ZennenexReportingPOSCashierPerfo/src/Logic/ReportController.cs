@@ -35,8 +35,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
             // set first.
             var fromDate = fDate == null ? this._filters.FromDate : fDate.Value;
             var toDate = tDate == null ? this._filters.ToDate : tDate.Value;
-            // The casts to nullable types happen after the non-null getters, so an unset filter
-            // throws instead of sending null.
+            // An unset facture, user or flag filter is null and reaches the procedure as NULL.
             var fromFactureId = (int?)this._filters.FromFactureId;
             var toFactureId = (int?)this._filters.ToFactureId;
             var ownerUserId = (int?)this._filters.OwnerUserId;

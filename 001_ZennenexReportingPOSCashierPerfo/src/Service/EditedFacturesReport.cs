@@ -13,13 +13,17 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
     {
         public SummaryData GetSummaryData(string fromDate, string toDate, string factureNo)
         {
+            DateTime? fDate = null;
+            DateTime? tDate = null;
             if (!string.IsNullOrEmpty(fromDate))
-                DateTime.Parse(fromDate);
+                fDate = DateTime.Parse(fromDate);
             if (!string.IsNullOrEmpty(toDate))
-                DateTime.Parse(toDate);
+                tDate = DateTime.Parse(toDate);
             ReportController c = new ReportController();
+            if (!string.IsNullOrEmpty(factureNo))
+                c.Filters.FromFactureId = c.Filters.ToFactureId = int.Parse(factureNo);
 
-            return new SummaryData() { Service0PositiveEdited=3, Service1PositiveEdited=4, Service2PositiveEdited=1, Service0NegativeEdited=3, Service1NegativeEdited=1, Service2NegativeEdited=5 };
+            return c.GetSummaryData(fDate, tDate);
         }
 
         public IList<EditedFacture> GetCompactData(string uniqueName, string datePeriodType, int branchId, string fromDate, string toDate)
