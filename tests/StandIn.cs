@@ -60,6 +60,25 @@ namespace Reporting.Tests
             return "'" + date.ToString("yyyy-MM-dd HH:mm:ss") + "'";
         }
 
+        /// <summary>A date as the services take it.</summary>
+        public static string S(DateTime date)
+        {
+            return date.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>One invoice's current state (version 1): id, branch, time, service kind, total, and other columns.</summary>
+        public static string Invoice(int id, int branch, DateTime time, int kind, int total, string columns = "", string values = "")
+        {
+            return "INSERT INTO FACTURE_LAST_VERSION (FACTURE_ID, FACTURE_LAST_VERSION_VERSION_IN, BRANCH_ID, FACTURE_TIMEDATE_DT, FACTURE_SERVICE_KIND_IN, FACTURE_TOTAL_PRICE_IN" + columns +
+                   ") VALUES (" + id + ", 1, " + branch + ", " + D(time) + ", " + kind + ", " + total + values + ")";
+        }
+
+        /// <summary>An item row of an invoice's version 1.</summary>
+        public static string Item(int factureId, int wareId, int price, double quantity)
+        {
+            return "INSERT INTO FACTURE_CONTAINER VALUES (" + factureId + ", 1, " + wareId + ", " + price + ", " + quantity + ", NULL)";
+        }
+
         public void Dispose()
         {
             _process.Kill();

@@ -364,10 +364,11 @@ namespace SqlServerStandIn
             return Query(_database.Procedure(name), parameters);
         }
 
-        /// <summary>Runs the statements; each one that returns columns makes a result set.</summary>
+        /// <summary>Runs the statements, dbo. prefixes dropped; each one that returns columns makes a result set.</summary>
         private List<ResultSet> Query(string sql, Dictionary<string, object> parameters)
         {
             var results = new List<ResultSet>();
+            sql = Regex.Replace(sql, @"(?<![\w\]])\[?dbo\]?\.(?=[\[\w])", "");
             using (var command = new SqliteCommand(sql, _connection))
             {
                 foreach (var p in parameters)

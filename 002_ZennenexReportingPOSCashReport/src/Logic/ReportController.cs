@@ -293,9 +293,8 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
                 // rather than the loop index.
                 result.Points.Add(new ChartPoint(getMonthName(converter.GetMonth(startDate)), sum));
 
-                // Steps by AddMonths(1) from the original start, so after the first bucket the
-                // start day-of-month is kept, not reset to a month's first day.
-                startDate = startDate.AddMonths(1);
+                // The next bucket starts where this one ends, on the first day of the next month.
+                startDate = monthLastDate;
             }
 
             return result;
