@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -34,7 +35,9 @@ namespace Reporting.Tests
         [Fact]
         public void HostServesEveryService()
         {
-            _db.Reset("INSERT INTO FACTURE_LAST_VERSION (FACTURE_ID, FACTURE_TIMEDATE_DT, FACTURE_SERVICE_KIND_IN) VALUES (1, " + StandIn.D(DateTime.Now.AddMinutes(-1)) + ", 2)");
+            // One delivered delivery invoice of today: member 1 of region 1, driver 1, two of ware 1.
+            _db.Reset("INSERT INTO MEMBER VALUES (1, 'م1', 1, '2020-01-01 00:00:00')", StandIn.Item(1, 1, 50000, 2),
+                      StandIn.Invoice(1, 1, DateTime.Today.AddSeconds(1), 2, 100000, ", FACTURE_WARES_PRICE_IN, MEMBER_ID, DRIVER_ID, FACTURE_DELIVERED_BT", ", 100000, 1, 1, 1"));
             var dir = Path.Combine(Path.GetTempPath(), "host-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             foreach (var file in Directory.GetFiles(Path.Combine(StandIn.Root, "Host", "bin", "Debug", "net48")))
@@ -57,6 +60,13 @@ namespace Reporting.Tests
                 var chart = Get<Chart>(url + "EditedFacturesReport/GetChartData" + query);
                 Assert.Equal("تعداد ویرایشات بر اساس سرویس", chart.Name);
                 Assert.Equal(new[] { "ارسال:1", "سالن:0", "بسته بندی:0" }, chart.Series.Single().Points.Select(p => p.Name + ":" + p.Value));
+                Assert.Equal(100000, Get<Zennenex.Reporting.POS.CashReport.Model.SummaryData>(url + "CashReport/GetSummaryData" + query).TotalWaresPrices);
+                Assert.Equal(100000, Get<Zennenex.Reporting.POS.CurrentStatusReport.Model.SummaryData>(url + "CurrentStatusReport/GetSummaryData?uniqueName=x&branchId=1").TodayTotalSale);
+                Assert.Equal(1, Get<Zennenex.Reporting.POS.DriverPerformanceReport.Service.DriverPerformanceDataMapper>(url + "DriverPerformanceReport/GetCompactData" + query).Drivers.Single().DeliveredFactureCount);
+                Assert.Equal("شمال:1", Get<Chart>(url + "SaleOfRegionReport/GetChartData" + query).Series.Single().Points.Select(p => p.Name + ":" + p.Value).Single());
+                Assert.Equal("ارسال:100000", Get<Chart>(url + "SaleOfServiceKindReport/GetChartData" + query).Series.Single().Points.Select(p => p.Name + ":" + p.Value).Single());
+                Assert.Equal(2, Get<List<Zennenex.Reporting.POS.SaleOfWareCategoryReport.Service.SaleOfWareCategoryDataMapper>>(url + "SaleOfWareCategoryReport/GetCompactData" + query).Single().Wares.Single().Count);
+                Assert.Equal(2, Get<Zennenex.Reporting.POS.Top5WareSaleReport.Service.Top5WareSaleDataMapper>(url + "Top5WareSaleReport/GetCompactData" + query).Wares.Single().Count);
             }
             finally
             {
