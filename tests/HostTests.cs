@@ -71,6 +71,8 @@ namespace Reporting.Tests
             finally
             {
                 host.Kill();
+                host.WaitForExit();
+                Directory.Delete(dir, true);
             }
         }
     }
