@@ -45,7 +45,6 @@ namespace Reporting.Tests
 
         public void Reset(params string[] statements)
         {
-            Settings.ConnectionString = ConnectionString;
             using (var connection = new SqlConnection(ConnectionString))
             {
                 connection.Open();

@@ -426,7 +426,7 @@ namespace SqlServerStandIn
         #endregion
 
         #region Values
-        /// <summary>Reads a parameter's TYPE_INFO and value: int, bit, float, datetime(2), (n)varchar, varbinary.</summary>
+        /// <summary>Reads a parameter's TYPE_INFO and value: int, bit, float, datetime(2), nvarchar.</summary>
         private static object ReadValue(BinaryReader r)
         {
             byte type = r.ReadByte();
@@ -444,16 +444,13 @@ namespace SqlServerStandIn
                     if (type == BitN)
                         return bytes[0] != 0;
                     if (type == FltN)
-                        return length == 4 ? BitConverter.ToSingle(bytes, 0) : BitConverter.ToDouble(bytes, 0);
+                        return BitConverter.ToDouble(bytes, 0);
                     if (type == DateTimeN)
                         return Epoch.AddDays(BitConverter.ToInt32(bytes, 0)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(bytes, 4) * 10 / 3.0));
-                    return length == 8 ? BitConverter.ToInt64(bytes, 0) : length == 2 ? BitConverter.ToInt16(bytes, 0) : length == 1 ? bytes[0] : (object)(long)BitConverter.ToInt32(bytes, 0);
+                    return length == 8 ? BitConverter.ToInt64(bytes, 0) : BitConverter.ToInt32(bytes, 0);
                 case NVarChar:
-                case 0xA7:
-                case VarBinary:
                     int max = r.ReadUInt16();
-                    if (type != VarBinary)
-                        r.ReadBytes(5);
+                    r.ReadBytes(5);
                     byte[] data;
                     if (max == 0xFFFF)
                     {
@@ -471,7 +468,7 @@ namespace SqlServerStandIn
                             return null;
                         data = r.ReadBytes(size);
                     }
-                    return type == VarBinary ? (object)data : (type == NVarChar ? Encoding.Unicode : Encoding.UTF8).GetString(data);
+                    return Encoding.Unicode.GetString(data);
                 case 0x2A:
                     int scale = r.ReadByte();
                     int size2 = r.ReadByte();
