@@ -39,6 +39,14 @@ namespace Reporting.Tests
         }
 
         [Fact]
+        public void ComparativeChartWithDatesComparesTheRangeBefore()
+        {
+            var chart = _service.GetComparativeChartData("x", "CustomDate", 0, "2024-01-11", "2024-01-12");
+            Assert.Equal(new[] { "پیک دو:1", "پیک یک:2" }, chart.Series[0].Points.Select(p => p.Name + ":" + p.Value));
+            Assert.Equal(new[] { "پیک دو:1", "پیک یک:0" }, chart.Series[1].Points.Select(p => p.Name + ":" + p.Value));
+        }
+
+        [Fact]
         public void ComparativeChartPutsADriverOfOnePeriodInBoth()
         {
             var today = DateTime.Today;

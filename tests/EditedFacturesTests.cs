@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using Zennenex.Reporting.Base.Logic;
 using Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic;
 using Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service;
 using static Reporting.Tests.StandIn;
@@ -84,6 +85,46 @@ namespace Reporting.Tests
             Assert.Equal(0, chart.Series[0].Points.Single(p => p.Name == "ارسال").Value);
             Assert.Equal(2, chart.Series[1].Points.Single(p => p.Name == "ارسال").Value);
             Assert.Equal(0, chart.Series[1].Points.Single(p => p.Name == "بسته بندی").Value);
+        }
+
+        [Fact]
+        public void CustomComparativeChartComparesTheRangeBefore()
+        {
+            Invoices();
+            var chart = _service.GetComparativeChartData("x", "CustomDate", 0, "2024-01-11 00:00:00", "2024-01-12 00:00:00");
+
+            Assert.Equal(0, chart.Series[0].Points.Sum(p => p.Value));
+            Assert.Equal(new[] { "سالن:2", "ارسال:1", "بسته بندی:0" }, chart.Series[1].Points.Select(p => p.Name + ":" + p.Value));
+        }
+
+        [Fact]
+        public void ChartsAndListKeepToTheBranch()
+        {
+            Invoices();
+            Assert.Equal(3, _service.GetChartData("x", "CustomDate", 1, "2024-01-10 00:00:00", "2024-01-11 00:00:00").Series.Single().Points.Sum(p => p.Value));
+            Assert.Equal(0, _service.GetChartData("x", "CustomDate", 2, "2024-01-10 00:00:00", "2024-01-11 00:00:00").Series.Single().Points.Sum(p => p.Value));
+            Assert.Equal(0, _service.GetComparativeChartData("x", "CustomDate", 2, "2024-01-11 00:00:00", "2024-01-12 00:00:00").Series.Sum(s => s.Points.Sum(p => p.Value)));
+            Assert.Empty(_service.GetCompactData("x", "CustomDate", 2, "2024-01-10 00:00:00", "2024-01-11 00:00:00"));
+        }
+
+        [Fact]
+        public void ReportsGiveTheirConnectionBack()
+        {
+            Invoices();
+            // With one pooled connection, a report that kept its own would leave the next waiting.
+            Settings.ConnectionString = _db.ConnectionString + ";Max Pool Size=1;Connect Timeout=3";
+            try
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    Assert.Equal(5, _service.GetCompactData("x", "CustomDate", 0, "2024-01-10 00:00:00", "2024-01-11 00:00:00").Count);
+                    Assert.Equal(3, _service.GetChartData("x", "CustomDate", 0, "2024-01-10 00:00:00", "2024-01-11 00:00:00").Series.Single().Points.Sum(p => p.Value));
+                }
+            }
+            finally
+            {
+                Settings.ConnectionString = _db.ConnectionString;
+            }
         }
 
         [Fact]

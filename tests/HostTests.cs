@@ -67,6 +67,13 @@ namespace Reporting.Tests
                 Assert.Equal("ارسال:100000", Get<Chart>(url + "SaleOfServiceKindReport/GetChartData" + query).Series.Single().Points.Select(p => p.Name + ":" + p.Value).Single());
                 Assert.Equal(2, Get<List<Zennenex.Reporting.POS.SaleOfWareCategoryReport.Service.SaleOfWareCategoryDataMapper>>(url + "SaleOfWareCategoryReport/GetCompactData" + query).Single().Wares.Single().Count);
                 Assert.Equal(2, Get<Zennenex.Reporting.POS.Top5WareSaleReport.Service.Top5WareSaleDataMapper>(url + "Top5WareSaleReport/GetCompactData" + query).Wares.Single().Count);
+                // The password goes in the body, not in the address.
+                using (var client = new WebClient())
+                {
+                    client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                    var json = client.UploadData(url + "CurrentStatusReport/Authenticate?userName=admin", Encoding.UTF8.GetBytes("\"admin\""));
+                    Assert.True(((AuthenticateResultModel)new DataContractJsonSerializer(typeof(AuthenticateResultModel)).ReadObject(new MemoryStream(json))).IsAuthenticate);
+                }
             }
             finally
             {

@@ -39,6 +39,14 @@ namespace Reporting.Tests
         }
 
         [Fact]
+        public void ComparativeChartWithDatesComparesTheRangeBefore()
+        {
+            var chart = _service.GetComparativeChartData("x", "CustomDate", 0, "2024-01-11", "2024-01-12");
+            Assert.Equal(new[] { "جنوب:1", "شمال:2" }, chart.Series[0].Points.Select(p => p.Name + ":" + p.Value));
+            Assert.Equal(new[] { "جنوب:1", "شمال:0" }, chart.Series[1].Points.Select(p => p.Name + ":" + p.Value));
+        }
+
+        [Fact]
         public void ComparativeChartPutsARegionOfOnePeriodInBoth()
         {
             var today = DateTime.Today;

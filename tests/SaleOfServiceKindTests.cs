@@ -50,6 +50,14 @@ namespace Reporting.Tests
         }
 
         [Fact]
+        public void ComparativeChartWithDatesComparesTheRangeBefore()
+        {
+            var chart = _service.GetComparativeChartData("x", "CustomDate", 0, "2024-01-11", "2024-01-12");
+            Assert.Equal(new[] { "ارسال:600", "سالن:400", "بسته بندی:50" }, chart.Series[0].Points.Select(p => p.Name + ":" + p.Value));
+            Assert.Equal(new[] { "ارسال:900", "سالن:0", "بسته بندی:0" }, chart.Series[1].Points.Select(p => p.Name + ":" + p.Value));
+        }
+
+        [Fact]
         public void ComparativeChartPutsAKindOfOnePeriodInBoth()
         {
             var today = DateTime.Today;

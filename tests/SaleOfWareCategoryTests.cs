@@ -42,6 +42,14 @@ namespace Reporting.Tests
         }
 
         [Fact]
+        public void ComparativeChartWithDatesComparesTheRangeBefore()
+        {
+            var chart = _service.GetComparativeChartData("x", "CustomDate", 0, "2024-01-11", "2024-01-12");
+            Assert.Equal(new[] { "سالاد:0", "پیتزا:200", "نوشیدنی:50" }, chart.Series[0].Points.Select(p => p.Name + ":" + p.Value));
+            Assert.Equal(new[] { "سالاد:90", "پیتزا:0", "نوشیدنی:0" }, chart.Series[1].Points.Select(p => p.Name + ":" + p.Value));
+        }
+
+        [Fact]
         public void ComparativeChartPutsACategoryOfOnePeriodInBoth()
         {
             var today = DateTime.Today;

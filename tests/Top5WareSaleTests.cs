@@ -39,6 +39,14 @@ namespace Reporting.Tests
         }
 
         [Fact]
+        public void ComparativeChartWithDatesComparesTheRangeBefore()
+        {
+            var chart = _service.GetComparativeChartData("x", "CustomDate", 0, "2024-01-11", "2024-01-12");
+            Assert.Equal(new[] { 1.0 }, chart.Series[0].Points.Select(p => p.Value));
+            Assert.Equal(new[] { 50.0 }, chart.Series[1].Points.Select(p => p.Value));
+        }
+
+        [Fact]
         public void ComparativeChartFollowsTheCurrentFive()
         {
             var today = DateTime.Today;

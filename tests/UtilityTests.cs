@@ -56,6 +56,7 @@ namespace Reporting.Tests
             var d = new DateTime(2026, 4, 5, 9, 7, 3);
             Assert.Equal("1405/01/16 09:07:03", d.ToLocalizedString("YYYY/MM/DD hh:mm:ss"));
             Assert.Equal("05/1/16", d.ToLocalizedString("YY/M/D"));
+            Assert.Equal("0:0", d.Date.ToLocalizedString("h:m"));
             Assert.Equal(14050116, d.ToLocalizedIntegerDate());
             Assert.Equal(90703, d.ToIntegerTime());
             Assert.Equal(new DateTime(2026, 4, 5), d.DatePart());
@@ -73,6 +74,7 @@ namespace Reporting.Tests
             var other = DesStringCipher.Encrypt("رمز pass", "12345678");
             Assert.NotEqual(secret, other);
             Assert.Equal("رمز pass", DesStringCipher.Decrypt(other, "12345678"));
+            Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => DesStringCipher.Decrypt(secret, "12345678"));
         }
 
         [Fact]

@@ -9,7 +9,7 @@ using System.Linq;
 namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
 {
     /// <summary>
-    /// Each report query opens its own SQL connection and does not close it afterwards.
+    /// Each report query opens its own SQL connection and closes it when its rows are read.
     /// </summary>
     public class ReportController :
         ReportControllerBase<FilterCollection>,
@@ -43,11 +43,13 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
             var onlyCreatedFactures = (bool?)this._filters.OnlyCreatedFactures;
 
             EditedFacturesEntities context = new EditedFacturesEntities(Settings.ConnectionString);
-            return context.GetSummaryData(
+            var summaryData = context.GetSummaryData(
                 fromDate, toDate,
                 fromFactureId, toFactureId,
                 ownerUserId, payOffUserId,
                 onlyCreatedFactures).FirstOrDefault();
+            context.Dispose();
+            return summaryData;
         }
 
         public List<DetailData> GetDetailsData(DateTime? fDate = null, DateTime? tDate = null)
@@ -61,11 +63,13 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
             var onlyCreatedFactures = (bool?)this._filters.OnlyCreatedFactures;
 
             EditedFacturesEntities context = new EditedFacturesEntities(Settings.ConnectionString);
-            return context.GetDetailsData(
+            var detailsData = context.GetDetailsData(
                 fromDate, toDate,
                 fromFactureId, toFactureId,
                 ownerUserId, payOffUserId,
                 onlyCreatedFactures).ToList();
+            context.Dispose();
+            return detailsData;
         }
 
         public IList<EditedFacture> GetEditedFacturesData(DateTime? fDate = null, DateTime? tDate = null)
@@ -77,9 +81,8 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
 
         public Chart GetSimpleChartData(DateTime? fDate = null, DateTime? tDate = null)
         {
-            // Both bounds are required; Custom with an empty date throws InvalidOperationException
-            // here.
-            return getServiceKindData(fDate.Value, tDate.Value);
+            // A null argument falls back to the filter, as in the other report methods.
+            return getServiceKindData(fDate == null ? this._filters.FromDate : fDate.Value, tDate == null ? this._filters.ToDate : tDate.Value);
         }
 
         public ReportController()
@@ -98,15 +101,18 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
                 [2] = "ارسال",
             };
             var sqlCommand = GetSqlCommand();
-            // The upper bound is inclusive, so a row stamped exactly at toDate is counted.
+            // The upper bound is inclusive, so a row stamped exactly at toDate is counted; branch 0
+            // or none counts every branch.
             sqlCommand.CommandText = "SELECT Facture_Service_kind_in, COUNT(*)\r\n" +
                                      "FROM  FACTURE_LAST_VERSION\r\n" +
                                      "WHERE (FACTURE_TIMEDATE_DT >= @fromDate and FACTURE_TIMEDATE_DT <= @toDate)\r\n" +
+                                     "and (coalesce(@branchId, 0) = 0 or BRANCH_ID = @branchId)\r\n" +
                                      "group by FACTURE_SERVICE_KIND_IN";
 
             sqlCommand.CommandType = System.Data.CommandType.Text;
             sqlCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("fromDate", fromDate));
             sqlCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("toDate", toDate));
+            sqlCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("branchId", (object)_filters.BranchId ?? DBNull.Value));
 
             Chart mainChart = new Chart { Name = "تعداد ویرایشات بر اساس سرویس", Series = new List<ChartSeri>() };
 
@@ -131,6 +137,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
             }
 
             mainChart.Series.Add(chartSeri);
+            sqlCommand.Connection.Close();
 
             return mainChart;
         }
@@ -138,12 +145,13 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
         private IList<EditedFacture> GetFactures(DateTime fromDate, DateTime toDate)
         {
             var sqlCommand = GetSqlCommand();
-            // The dates are always limited, the invoice id limits are off, and the branch is
-            // passed as NULL; the BranchId filter is not sent.
-            sqlCommand.CommandText = "exec dbo.GET_EDITED_FACTURE_DETAIL_REPORT @HAS_DATE_LIMIT=1,@FROM_DATETIME=@fromDate,@TO_DATETIME=@toDate,@HAS_FROM_FACTURE_ID_LIMIT=0,@FROM_FACTURE_ID=0,@HAS_TO_FACTURE_ID_LIMIT=0,@TO_FACTURE_ID=0,@BRANCH_ID=NULL";
+            // The dates are always limited, the invoice id limits are off, and the branch is the
+            // BranchId filter.
+            sqlCommand.CommandText = "exec dbo.GET_EDITED_FACTURE_DETAIL_REPORT @HAS_DATE_LIMIT=1,@FROM_DATETIME=@fromDate,@TO_DATETIME=@toDate,@HAS_FROM_FACTURE_ID_LIMIT=0,@FROM_FACTURE_ID=0,@HAS_TO_FACTURE_ID_LIMIT=0,@TO_FACTURE_ID=0,@BRANCH_ID=@branchId";
             sqlCommand.CommandType = System.Data.CommandType.Text;
             sqlCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("fromDate", fromDate));
             sqlCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("toDate", toDate));
+            sqlCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("branchId", (object)_filters.BranchId ?? DBNull.Value));
 
             var reader = sqlCommand.ExecuteReader();
             List<EditedFacture> editedFactures = new List<EditedFacture>();
@@ -212,6 +220,7 @@ WHERE (FACTURE_LAST_VERSION.FACTURE_ID IN(" + factureNos + "))";
                     editedFactures.First(x => x.FactureNo == factureNo && x.Version == version).Username = reader["USERS_FULL_NAME_VC"].ToString();
                 }
             }
+            sqlCommand.Connection.Close();
 
             return editedFactures;
         }

@@ -93,6 +93,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
                 tDate = getToDatePeriod(dpt);
             }
             ReportController rc = new ReportController();
+            rc.Filters.BranchId = branchId;
             Chart chart = rc.GetSimpleChartData(fDate, tDate);
             chart.Name = "تعداد ویرایشات بر اساس سرویس";
             return chart;
@@ -101,11 +102,11 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
         public Chart GetComparativeChartData(string uniqueName, string datePeriodType, int branchId, string fromDate, string toDate)
         {
             DateTime? fDate = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : DateTime.Parse(fromDate);
-            // The previous dates start as the caller's own dates, so for Custom both series cover
-            // the same range.
-            DateTime? prevFDate = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : DateTime.Parse(fromDate);
             DateTime? tDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
-            DateTime? prevTDate = string.IsNullOrEmpty(toDate) ? (DateTime?)null : DateTime.Parse(toDate);
+            // For Custom the previous range is the one of the same length that ends where the
+            // caller's range starts.
+            DateTime? prevFDate = fDate - (tDate - fDate);
+            DateTime? prevTDate = fDate;
             var dpt = (DatePeriodType)Enum.Parse(typeof(DatePeriodType), datePeriodType);
             if (dpt != DatePeriodType.CustomDate)
             {
@@ -117,6 +118,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
                 prevTDate = fDate;
             }
             ReportController rc = new ReportController();
+            rc.Filters.BranchId = branchId;
             Chart chart = rc.GetSimpleChartData(fDate, tDate);
             // Only the first series is renamed, which relies on GetSimpleChartData returning
             // exactly one series.

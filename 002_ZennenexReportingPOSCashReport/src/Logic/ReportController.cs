@@ -41,7 +41,9 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
             var _dataContext = new CashReportEntities(Settings.ConnectionString);
             var _query = _dataContext.GetSummaryData(fromDate, toDate, _filters.BranchId);
             // An empty result returns null to the caller rather than a zeroed summary.
-            return _query.FirstOrDefault();
+            var summaryData = _query.FirstOrDefault();
+            _dataContext.Dispose();
+            return summaryData;
         }
 
         /// <summary>
@@ -128,9 +130,9 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
                     break;
 
                 case DatePeriodType.CustomDate:
-                    // The previous range is each custom bound passed through GetFirstDateOfMonth
-                    // with an offset of -1.
-                    previousList = GetChartDataCustomDate(converter.GetFirstDateOfMonth(fDate.Value, -1),converter.GetFirstDateOfMonth(tDate.Value, -1));
+                    // The previous range is the one of the same length that ends where the custom
+                    // range starts.
+                    previousList = GetChartDataCustomDate(fDate.Value.Add(fDate.Value - tDate.Value), fDate.Value);
                     currentList = GetChartDataCustomDate(fDate.Value, tDate.Value);
                     break;
 
@@ -171,6 +173,7 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
                 result.Points.Add(new ChartPoint(startDate.AddHours(i).Hour.ToString(), sum));
 
             }
+            _dataContext.Dispose();
 
             return result;
         }
@@ -196,6 +199,7 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
                     sum = query[0] == null ? 0 : query[0].Value;
                 result.Points.Add(new ChartPoint(converter.GetDayName(startDate.AddDays(i)), sum));
             }
+            _dataContext.Dispose();
 
             return result;
         }
@@ -225,6 +229,7 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
 
 
             }
+            _dataContext.Dispose();
 
             return result;
         }
@@ -260,6 +265,7 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
 
                 startDate = monthLastDate.AddDays(1);
             }
+            _dataContext.Dispose();
 
             return result;
         }
@@ -296,6 +302,7 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
                 // The next bucket starts where this one ends, on the first day of the next month.
                 startDate = monthLastDate;
             }
+            _dataContext.Dispose();
 
             return result;
         }

@@ -30,20 +30,27 @@ namespace Zennenex.Reporting.POS.CurrentStatusReport.Logic
             DateTime from = !fDate.HasValue ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, DatePeriodType.Daily.ToString()) : fDate.Value;
             DateTime to = !tDate.HasValue ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, DatePeriodType.Weekly.ToString()) : tDate.Value;
 
-            Model.SummaryData summarydata = new DataAccess.CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString).GetSummaryData(from , to ,  this._filters.BranchId).FirstOrDefault();
+            CurrentStatusReportEntities context = new DataAccess.CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString);
+            Model.SummaryData summarydata = context.GetSummaryData(from , to ,  this._filters.BranchId).FirstOrDefault();
+            context.Dispose();
 
             return summarydata;
         }
 
         public ReportingAuthenticate_Result Authenticate(string userName, string password)
         {
-            return new CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString).ReportingAuthenticate(userName, password).FirstOrDefault();
+            CurrentStatusReportEntities context = new CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString);
+            var authenticateResult = context.ReportingAuthenticate(userName, password).FirstOrDefault();
+            context.Dispose();
+            return authenticateResult;
         }
 
         public IEnumerable<Model.Branch> GetBranches()
         {
             CurrentStatusReportEntities context = new CurrentStatusReportEntities(Base.Logic.Settings.ConnectionString);
-            return context.Branches.ToList();
+            var branches = context.Branches.ToList();
+            context.Dispose();
+            return branches;
         }
 
     }

@@ -21,7 +21,7 @@ namespace Zennenex.Reporting.POS.CurrentStatusReport.Service
         SummaryData GetSummaryData(string uniqueName, int branchId);
 
         [OperationContract]
-        [WebInvoke(UriTemplate = "/Authenticate?userName={userName}&password={password}", Method = "GET", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json)]
+        [WebInvoke(UriTemplate = "/Authenticate?userName={userName}", Method = "POST", BodyStyle = WebMessageBodyStyle.Bare, RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
         AuthenticateResultModel Authenticate(string userName, string password);
     }
 }

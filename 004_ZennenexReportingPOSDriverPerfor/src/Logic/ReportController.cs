@@ -52,10 +52,12 @@ namespace Zennenex.Reporting.POS.DriverPerformanceReport.Logic
             var dap = new DriverPerformanceReportEntities(Settings.ConnectionString);
             
             // ToList runs the procedure here, before the result leaves the method.
-            return new CompactData()
+            var compactData = new CompactData()
             {
                 Drivers = dap.GetCompactData(fromDate, toDate, Filters.BranchId).ToList()
             };
+            dap.Dispose();
+            return compactData;
         }
 
         public Chart GetSimpleChartData(DateTime? fDate = null, DateTime? tDate = null)
@@ -70,6 +72,7 @@ namespace Zennenex.Reporting.POS.DriverPerformanceReport.Logic
 
 
             var rawData = dap.GetChartData(fromDate, toDate, Filters.BranchId).ToList();
+            dap.Dispose();
 
 
 
@@ -106,19 +109,19 @@ namespace Zennenex.Reporting.POS.DriverPerformanceReport.Logic
 
 
 
-            // With no dates the previous whole period is used. With explicit dates each bound
-            // shifts back one day via GetLastDateOfDay, so the previous range has the same length
-            // but overlaps by a day rather than moving back by the range length; 10–20 gives 9–19.
-            var previousFromDate = !fDate.HasValue ? dtUtil.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : dtUtil.GetLastDateOfDay(fDate.Value, -1);
+            // With no dates the previous whole period is used. With explicit dates it is the range
+            // of the same length that ends where the current one starts; 10–20 gives the ten days before the 10th.
+            var previousFromDate = !fDate.HasValue ? dtUtil.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : fromDate.Add(fromDate - toDate);
             // Each bound falls back on its own, so one explicit and one missing date mixes the two
             // rules.
-            var previousToDate = !tDate.HasValue ? dtUtil.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : dtUtil.GetLastDateOfDay(tDate.Value, -1);
+            var previousToDate = !tDate.HasValue ? dtUtil.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : fromDate;
 
 
 
 
             var currentPeriodRawData = dap.GetChartData(fromDate, toDate, Filters.BranchId).ToList();
             var previousPeriodRawData = dap.GetChartData(previousFromDate, previousToDate, Filters.BranchId).ToList();
+            dap.Dispose();
 
             ChartSeri serie1 = new ChartSeri();
             ChartSeri serie2 = new ChartSeri();

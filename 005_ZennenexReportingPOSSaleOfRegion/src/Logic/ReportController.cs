@@ -44,12 +44,14 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
             DateTime fromDate = fDate == null ? dtu.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : fDate.Value;
             DateTime toDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
 
-            // Branch is taken from the base filters; a new context is created per call and never
-            // disposed here.
-            var res = new SaleOfRegionReportEntities(Settings.ConnectionString).GetCompactData(fromDate, toDate, Filters.BranchId);
+            // Branch is taken from the base filters; a new context is created per call and
+            // disposed once its rows are read.
+            var db = new SaleOfRegionReportEntities(Settings.ConnectionString);
+            var res = db.GetCompactData(fromDate, toDate, Filters.BranchId);
 
             CompactData rs = new CompactData();
             rs.Regions = res.ToList();
+            db.Dispose();
 
             return rs;
         }
@@ -61,7 +63,9 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
             DateTime fromDate = fDate == null ? dtu.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : fDate.Value;
             DateTime toDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
 
-            var res = new SaleOfRegionReportEntities(Settings.ConnectionString).GetChartData(fromDate, toDate, Filters.BranchId).ToList();
+            var db = new SaleOfRegionReportEntities(Settings.ConnectionString);
+            var res = db.GetChartData(fromDate, toDate, Filters.BranchId).ToList();
+            db.Dispose();
 
             Chart chart = new Chart()
             {
@@ -93,14 +97,15 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
             DateTime toDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString()) : tDate.Value;
 
             // For period types the previous range is the same period shifted back one; for
-            // explicit dates each bound shifts back one day, e.g. 10th to 20th becomes 9th to
-            // 19th.
-            DateTime previousPeriodFromDate = fDate == null ? dtu.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : dtu.GetLastDateOfDay(fDate.Value, -1);
-            DateTime previousPeriodToDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : dtu.GetLastDateOfDay(tDate.Value, -1);
+            // explicit dates it is the range of the same length that ends where the current one
+            // starts, e.g. 10th to 20th gives the ten days before the 10th.
+            DateTime previousPeriodFromDate = fDate == null ? dtu.GetFirstDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : fromDate.Add(fromDate - toDate);
+            DateTime previousPeriodToDate = tDate == null ? dtu.GetLastDateOfPeriod(DateTime.Now, Filters.DatePeriodType.ToString(), -1) : fromDate;
 
             // Both queries run on the same context, one after the other.
             var currentPeriodRawData = db.GetChartData(fromDate, toDate, Filters.BranchId).ToList();
             var previousPeriodRawData = db.GetChartData(previousPeriodFromDate, previousPeriodToDate, Filters.BranchId).ToList();
+            db.Dispose();
 
             ChartSeri series1 = new ChartSeri();
             ChartSeri series2 = new ChartSeri();

@@ -60,7 +60,7 @@ namespace Zennenex.Reporting.POS.SaleOfServiceKindReport.Logic
                 dateTimeUtiliy.GetLastDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString())
                 :
                 tDate.Value;
-            // The context is never disposed here; its lifetime ends with the request.
+            // The context is disposed once its rows are read.
             var sp = new SaleOfServiceKindReportEntities(Settings.ConnectionString);
             #endregion
             var rawData = sp.GetSummaryData
@@ -69,6 +69,7 @@ namespace Zennenex.Reporting.POS.SaleOfServiceKindReport.Logic
                 _toDate,
                 _filters.BranchId
                 ).ToList();
+            sp.Dispose();
 
             // The procedure is expected to return one row; an empty result gives null, which the
             // service returns as JSON null.
@@ -98,6 +99,7 @@ namespace Zennenex.Reporting.POS.SaleOfServiceKindReport.Logic
                 _toDate,
                 _filters.BranchId
                 ).ToList();
+            sp.Dispose();
 
             var chart = new Chart
             {
@@ -148,17 +150,17 @@ namespace Zennenex.Reporting.POS.SaleOfServiceKindReport.Logic
 
 
 
-            // With explicit dates the previous period is each bound moved back one day
-            // (GetLastDateOfDay with -1), not the previous period of the same length; without
-            // dates it is the whole previous period of the chosen type.
+            // With explicit dates the previous period is the one of the same length that ends
+            // where the current one starts; without dates it is the whole previous period of the
+            // chosen type.
             DateTime _previousPeriodFromDate = (!fDate.HasValue) ?
                dateTimeUtiliy.GetFirstDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), -1)
                :
-               dateTimeUtiliy.GetLastDateOfDay(fDate.Value, -1);
+               _currentPeriodFromDate.Add(_currentPeriodFromDate - _currentPeriodToDate);
             DateTime _previousPeriodToDate = (!tDate.HasValue) ?
                 dateTimeUtiliy.GetLastDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), -1)
                 :
-                dateTimeUtiliy.GetLastDateOfDay(tDate.Value, -1);
+                _currentPeriodFromDate;
 
 
             var currentPeriodRawData = sp.GetChartData(
@@ -171,6 +173,7 @@ namespace Zennenex.Reporting.POS.SaleOfServiceKindReport.Logic
                                     _previousPeriodToDate,
                                     _filters.BranchId
                                     ).ToList();
+            sp.Dispose();
 
             ChartSeri currentPeriodSeri = new ChartSeri();
 

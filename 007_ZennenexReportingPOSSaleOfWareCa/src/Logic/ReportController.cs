@@ -50,13 +50,15 @@ namespace Zennenex.Reporting.POS.SaleOfWareCategoryReport.Logic
             // Monthly gives the first and last date of this month.
             DateTime fd = fDate == null ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString()) : fDate.Value;
             DateTime td = tDate == null ? dtUtility.GetLastDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString()) : tDate.Value;
-            // A new context per call; it is not disposed here.
+            // A new context per call, disposed once its rows are read.
             SaleOfWareCategoryReportEntities dbContext = new SaleOfWareCategoryReportEntities(Settings.ConnectionString);
-            return new CompactData()
+            var compactData = new CompactData()
             {
                 WareCategories = dbContext.GetCompactDataWareCategory(fd, td, this._filters.BranchId).ToList(),
                 Wares = dbContext.GetCompactDataWare(fd, td, this._filters.BranchId).ToList()
             };
+            dbContext.Dispose();
+            return compactData;
         }
 
         #endregion
@@ -70,6 +72,7 @@ namespace Zennenex.Reporting.POS.SaleOfWareCategoryReport.Logic
             DateTime td = tDate == null ? dtUtility.GetLastDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString()) : tDate.Value;
             SaleOfWareCategoryReportEntities dbContext = new SaleOfWareCategoryReportEntities(Settings.ConnectionString);
             var rawData = dbContext.GetChartData(fd, td, this._filters.BranchId).ToList();
+            dbContext.Dispose();
             var chart = new Chart() { Name = this.GetSimpleChartName() };
             // A single unnamed series holds one point per category, in the order the procedure
             // returns them.
@@ -86,13 +89,13 @@ namespace Zennenex.Reporting.POS.SaleOfWareCategoryReport.Logic
             DateTimeUtility dtUtility = new DateTimeUtility();
             DateTime fd = fDate == null ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString()) : fDate.Value;
             DateTime td = tDate == null ? dtUtility.GetLastDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString()) : tDate.Value;
-            // The previous window shifts only when no explicit dates are given; with explicit
-            // dates each bound moves back one day through GetLastDateOfDay, not by the length of
-            // the period.
-            DateTime pFDate = fDate == null ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString(), -1) : dtUtility.GetLastDateOfDay(fDate.Value, -1);
-            DateTime pTDate = tDate == null ? dtUtility.GetLastDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString(), -1) : dtUtility.GetLastDateOfDay(tDate.Value, -1);
+            // Without explicit dates the previous window is the previous period; with explicit
+            // dates it is the window of the same length that ends where the current one starts.
+            DateTime pFDate = fDate == null ? dtUtility.GetFirstDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString(), -1) : fd.Add(fd - td);
+            DateTime pTDate = tDate == null ? dtUtility.GetLastDateOfPeriod(DateTime.Now, this._filters.DatePeriodType.ToString(), -1) : fd;
             var currentPeriodRawData = dbContext.GetChartData(fd, td, this._filters.BranchId).ToList();
             var previousPeriodRawData = dbContext.GetChartData(pFDate, pTDate, this._filters.BranchId).ToList();
+            dbContext.Dispose();
             ChartSeri chartCurrent = new ChartSeri();
             ChartSeri chartPrevious = new ChartSeri();
             // Every current category gets a point in both series, with zero in the previous series

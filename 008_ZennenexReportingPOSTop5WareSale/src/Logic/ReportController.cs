@@ -38,14 +38,16 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
             DateTime fromDate = (fDate == null ? dateTimeUtility.GetFirstDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString()) : fDate.Value);
             DateTime toDate = (tDate == null ? dateTimeUtility.GetLastDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString()) : tDate.Value);
 
-            // A new context is made per call and not disposed here; the connection string is
-            // wrapped by the context's EF scheme.
+            // A new context is made per call and disposed once its rows are read; the connection
+            // string is wrapped by the context's EF scheme.
             Top5WareSaleReportEntities top5WareSaleReportEntities = new Top5WareSaleReportEntities(Settings.ConnectionString);
 
-            return new Model.CompactData()
+            var compactData = new Model.CompactData()
             {
                 Wares = top5WareSaleReportEntities.GetCompactDataWare(fromDate, toDate, _filters.BranchId).ToList(),
             };
+            top5WareSaleReportEntities.Dispose();
+            return compactData;
         }
 
         public Chart GetSimpleChartData(DateTime? fDate = null, DateTime? tDate = null)
@@ -57,6 +59,7 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
             Top5WareSaleReportEntities top5WareSaleReportEntities = new Top5WareSaleReportEntities(Settings.ConnectionString);
 
             var result = top5WareSaleReportEntities.GetChartData(fromDate, toDate, _filters.BranchId).ToList();
+            top5WareSaleReportEntities.Dispose();
             Chart chart = new Chart() { Name = GetSimpleChartName() };
             // Exactly one series; points keep the order the procedure returns.
             chart.Series.Add(new ChartSeri());
@@ -75,10 +78,10 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
             DateTime currentPeriodLastDate = (tDate == null ? dateTimeUtility.GetLastDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString()) : tDate.Value);
 
             // With no dates the previous period is the same period type shifted back by one; with
-            // given dates each bound is only moved back one day through GetLastDateOfDay, so a
-            // custom range of a week compares to a range offset by a single day.
-            DateTime previousPeriodFirstDate = (fDate == null ? dateTimeUtility.GetFirstDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), periodOffset: -1) : dateTimeUtility.GetLastDateOfDay(fDate.Value, -1));
-            DateTime previousPeriodLastDate = (tDate == null ? dateTimeUtility.GetLastDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), periodOffset: -1) : dateTimeUtility.GetLastDateOfDay(tDate.Value, -1));
+            // given dates it is the range of the same length that ends where the current one
+            // starts.
+            DateTime previousPeriodFirstDate = (fDate == null ? dateTimeUtility.GetFirstDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), periodOffset: -1) : currentPeriodFirstDate.Add(currentPeriodFirstDate - currentPeriodLastDate));
+            DateTime previousPeriodLastDate = (tDate == null ? dateTimeUtility.GetLastDateOfPeriod(DateTime.Now, _filters.DatePeriodType.ToString(), periodOffset: -1) : currentPeriodFirstDate);
 
             //داده های جاری
             List<ChartData> currentPeriodRawData = top5WareSaleReportEntities.GetChartData(currentPeriodFirstDate, currentPeriodLastDate, _filters.BranchId).ToList();
@@ -118,6 +121,7 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
                 }
             }
 
+            top5WareSaleReportEntities.Dispose();
             previousPeriodSeri.Name = GetPreviousPeriodName();
             currentPeriodSeri.Name = GetCurrentPeriodName();
 

@@ -236,7 +236,7 @@ namespace Zennenex.Utility
         /// <returns>true if successful,false if config file not found</returns>
         public static bool SetValue(string configFilePath, string key, string value)
         {
-            configFilePath = configFilePath.Replace(".config", "");//if config extention has added, delete it.remove
+            configFilePath = System.Text.RegularExpressions.Regex.Replace(configFilePath, @"\.config", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);//if config extention has added, delete it.remove
 
             Configuration configuration;
             try

@@ -86,6 +86,7 @@ namespace Zennenex.Reporting.Utility
             catch
             {
                 cs = null;
+                throw;
             }
           
             return Encoding.UTF8.GetString(ms.ToArray());

@@ -43,9 +43,9 @@ namespace Zennenex.Utility.Extenstion
                         .Replace("DD", day.ToString("0#"))
                         .Replace("D", day.ToString("##"))
                         .Replace("hh", hour.ToString("0#"))
-                        .Replace("h", hour.ToString("##"))
+                        .Replace("h", hour.ToString("#0"))
                         .Replace("mm", minute.ToString("0#"))
-                        .Replace("m", minute.ToString("##"))
+                        .Replace("m", minute.ToString("#0"))
                         .Replace("ss", second.ToString("0#"))
                         .Replace("s", second.ToString(""));
         }
