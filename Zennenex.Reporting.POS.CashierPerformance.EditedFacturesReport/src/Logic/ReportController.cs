@@ -36,11 +36,11 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
             var fromDate = fDate == null ? this._filters.FromDate : fDate.Value;
             var toDate = tDate == null ? this._filters.ToDate : tDate.Value;
             // An unset facture, user or flag filter is null and reaches the procedure as NULL.
-            var fromFactureId = (int?)this._filters.FromFactureId;
-            var toFactureId = (int?)this._filters.ToFactureId;
-            var ownerUserId = (int?)this._filters.OwnerUserId;
-            var payOffUserId = (int?)this._filters.PayoffUserId;
-            var onlyCreatedFactures = (bool?)this._filters.OnlyCreatedFactures;
+            var fromFactureId = this._filters.FromFactureId;
+            var toFactureId = this._filters.ToFactureId;
+            var ownerUserId = this._filters.OwnerUserId;
+            var payOffUserId = this._filters.PayoffUserId;
+            var onlyCreatedFactures = this._filters.OnlyCreatedFactures;
 
             EditedFacturesEntities context = new EditedFacturesEntities(Settings.ConnectionString);
             var summaryData = context.GetSummaryData(
@@ -56,11 +56,11 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
         {
             var fromDate = fDate == null ? this._filters.FromDate : fDate.Value;
             var toDate = tDate == null ? this._filters.ToDate : tDate.Value;
-            var fromFactureId = (int?)this._filters.FromFactureId;
-            var toFactureId = (int?)this._filters.ToFactureId;
-            var ownerUserId = (int?)this._filters.OwnerUserId;
-            var payOffUserId = (int?)this._filters.PayoffUserId;
-            var onlyCreatedFactures = (bool?)this._filters.OnlyCreatedFactures;
+            var fromFactureId = this._filters.FromFactureId;
+            var toFactureId = this._filters.ToFactureId;
+            var ownerUserId = this._filters.OwnerUserId;
+            var payOffUserId = this._filters.PayoffUserId;
+            var onlyCreatedFactures = this._filters.OnlyCreatedFactures;
 
             EditedFacturesEntities context = new EditedFacturesEntities(Settings.ConnectionString);
             var detailsData = context.GetDetailsData(

@@ -110,7 +110,7 @@ namespace Zennenex.Reporting.POS.SaleOfServiceKindReport.Logic
             chart.Series.Add(new ChartSeri());
             foreach (var item in rawData)
             {
-                chart.Series[0].Points.Add(new ChartPoint(getServiceName(item.ServiceKind), (Double)item.TotalPrice));
+                chart.Series[0].Points.Add(new ChartPoint(getServiceName(item.ServiceKind), item.TotalPrice));
             }
             chart.Series[0].Name = "";
             return chart;

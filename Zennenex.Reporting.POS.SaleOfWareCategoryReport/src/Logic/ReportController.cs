@@ -78,7 +78,7 @@ namespace Zennenex.Reporting.POS.SaleOfWareCategoryReport.Logic
             // returns them.
             chart.Series.Add(new ChartSeri());
             foreach (var row in rawData)
-                chart.Series[0].Points.Add(new ChartPoint(row.WareCategoryName, (double)row.TotalPrice));
+                chart.Series[0].Points.Add(new ChartPoint(row.WareCategoryName, row.TotalPrice));
             chart.Series[0].Name = "";
             return chart;
         }
@@ -103,14 +103,14 @@ namespace Zennenex.Reporting.POS.SaleOfWareCategoryReport.Logic
             // index.
             for (int i = 0; i < currentPeriodRawData.Count; i++)
             {
-                chartCurrent.Points.Add(new ChartPoint(currentPeriodRawData[i].WareCategoryName, (double)currentPeriodRawData[i].TotalPrice));
+                chartCurrent.Points.Add(new ChartPoint(currentPeriodRawData[i].WareCategoryName, currentPeriodRawData[i].TotalPrice));
                 // Only the first previous row with the same category id is used.
                 if (previousPeriodRawData.Where(d => d.WareCategoryId == currentPeriodRawData[i].WareCategoryId).Count() > 0)
                     chartPrevious.Points.Add(new ChartPoint(
                         currentPeriodRawData[i].WareCategoryName,
-                        (double)previousPeriodRawData.Where(d => d.WareCategoryId == currentPeriodRawData[i].WareCategoryId).First().TotalPrice));
+                        previousPeriodRawData.Where(d => d.WareCategoryId == currentPeriodRawData[i].WareCategoryId).First().TotalPrice));
                 else
-                    chartPrevious.Points.Add(new ChartPoint(currentPeriodRawData[i].WareCategoryName, (double)0));
+                    chartPrevious.Points.Add(new ChartPoint(currentPeriodRawData[i].WareCategoryName, 0));
             }
             // Categories sold only in the previous period are appended after the current ones,
             // with zero in the current series, keeping the two series the same length and in the
@@ -119,8 +119,8 @@ namespace Zennenex.Reporting.POS.SaleOfWareCategoryReport.Logic
             {
                 if (currentPeriodRawData.Where(d => d.WareCategoryId == previousPeriodRawData[i].WareCategoryId).Count() <= 0)
                 {
-                    chartCurrent.Points.Add(new ChartPoint(previousPeriodRawData[i].WareCategoryName, (double)0));
-                    chartPrevious.Points.Add(new ChartPoint(previousPeriodRawData[i].WareCategoryName, (double)previousPeriodRawData[i].TotalPrice));
+                    chartCurrent.Points.Add(new ChartPoint(previousPeriodRawData[i].WareCategoryName, 0));
+                    chartPrevious.Points.Add(new ChartPoint(previousPeriodRawData[i].WareCategoryName, previousPeriodRawData[i].TotalPrice));
                 }
             }
             chartPrevious.Name = this.GetPreviousPeriodName();

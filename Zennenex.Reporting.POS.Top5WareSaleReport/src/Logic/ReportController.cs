@@ -64,7 +64,7 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
             // Exactly one series; points keep the order the procedure returns.
             chart.Series.Add(new ChartSeri());
             foreach (ChartData item in result)
-                chart.Series[0].Points.Add(new ChartPoint(item.WareName, (double)item.Count));
+                chart.Series[0].Points.Add(new ChartPoint(item.WareName, item.Count));
 
             return chart;
         }
@@ -96,7 +96,7 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
             for (int i = 0; i < currentPeriodRawData.Count; i++)
             {
                 //سری جاری
-                currentPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].WareName, (double)currentPeriodRawData[i].Count));
+                currentPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].WareName, currentPeriodRawData[i].Count));
 
                 //سری مقایسه ای
                 //اگر در دوره مقایسه ای نیز داده وجود داشت
@@ -104,7 +104,7 @@ namespace Zennenex.Reporting.POS.Top5WareSaleReport.Logic
                 {
                     // Takes the first previous row with the same WareId; null ids match each other
                     // too.
-                    previousPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].WareName, (double)(previousPeriodRawData.Where(d => d.WareId == currentPeriodRawData[i].WareId)).First().Count));
+                    previousPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].WareName, previousPeriodRawData.Where(d => d.WareId == currentPeriodRawData[i].WareId).First().Count));
                 }
                 //اگر در دوره مقایسه ای داده وجود نداشت
                 else
