@@ -323,7 +323,6 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
                 case DatePeriodType.Yearly:
                     return "نمودار فروش در ماه های سال";
                 case DatePeriodType.CustomDate:
-                    var converter = new DateTimeUtility();
                     return "نمودار فروش\r\n" + text;
             }
             // Any period without a case gets an empty name.

@@ -42,8 +42,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Service
             }
             ReportController c = new ReportController();
             c.Filters.BranchId = branchId;
-            IList<EditedFacture> result = c.GetEditedFacturesData(fDate, tDate);
-            return result;
+            return c.GetEditedFacturesData(fDate, tDate);
         }
 
         /// <summary>

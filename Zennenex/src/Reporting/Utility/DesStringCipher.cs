@@ -79,15 +79,7 @@ namespace Zennenex.Reporting.Utility
             MemoryStream ms = new MemoryStream();
             CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(), CryptoStreamMode.Write);
             cs.Write(inputByteArray, 0, inputByteArray.Length);
-            try
-            {
-                cs.FlushFinalBlock();
-            }
-            catch
-            {
-                cs = null;
-                throw;
-            }
+            cs.FlushFinalBlock();
           
             return Encoding.UTF8.GetString(ms.ToArray());
         }
