@@ -62,36 +62,36 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
                 additionalChartName = null;
 
             var result = new Chart { Name = GetSimpleChartName(additionalChartName) };
-            ChartSeri list = null;
+            ChartSeri chartSeri = null;
             switch (_filters.DatePeriodType)
             {
                 case DatePeriodType.Daily:
-                    list = GetChartDataDaily(converter.GetFirstDateOfDay(DateTime.Now));
+                    chartSeri = GetChartDataDaily(converter.GetFirstDateOfDay(DateTime.Now));
                     break;
 
                 case DatePeriodType.Weekly:
-                    list = GetChartDataWeekly(converter.GetFirstDateOfWeek(DateTime.Now));
+                    chartSeri = GetChartDataWeekly(converter.GetFirstDateOfWeek(DateTime.Now));
                     break;
 
                 case DatePeriodType.Monthly:
-                    list = GetChartDataMonthly(converter.GetFirstDateOfMonth(DateTime.Now));
+                    chartSeri = GetChartDataMonthly(converter.GetFirstDateOfMonth(DateTime.Now));
                     break;
 
                 case DatePeriodType.Yearly:
-                    list = GetChartDataYearly(converter.GetFirstDateOfYear(DateTime.Now));
+                    chartSeri = GetChartDataYearly(converter.GetFirstDateOfYear(DateTime.Now));
                     break;
 
                 case DatePeriodType.CustomDate:
-                    list = GetChartDataCustomDate(fDate.Value,tDate.Value);
+                    chartSeri = GetChartDataCustomDate(fDate.Value,tDate.Value);
                     break;
                 default:
                     throw new Exception("Invalid Date Period Type");
             }
 
             // A single series needs no legend name, so it is blanked.
-            list.Name = "";
+            chartSeri.Name = "";
             
-            result.Series.Add(list);
+            result.Series.Add(chartSeri);
 
             return result;
         }
@@ -105,35 +105,35 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
             var converter = new DateTimeUtility();
 
             var result = new Chart { Name = GetComparativeChartName() };
-            ChartSeri previousList = null;
-            ChartSeri currentList = null;
+            ChartSeri previousPeriodSeri = null;
+            ChartSeri currentPeriodSeri = null;
             switch (_filters.DatePeriodType)
             {
                 case DatePeriodType.Daily:
-                    previousList = GetChartDataDaily(converter.GetFirstDateOfDay(DateTime.Now).AddDays(-1));
-                    currentList = GetChartDataDaily(converter.GetFirstDateOfDay(DateTime.Now));
+                    previousPeriodSeri = GetChartDataDaily(converter.GetFirstDateOfDay(DateTime.Now).AddDays(-1));
+                    currentPeriodSeri = GetChartDataDaily(converter.GetFirstDateOfDay(DateTime.Now));
                     break;
 
                 case DatePeriodType.Weekly:
-                    previousList = GetChartDataWeekly(converter.GetFirstDateOfWeek(DateTime.Now).AddDays(-7));
-                    currentList = GetChartDataWeekly(converter.GetFirstDateOfWeek(DateTime.Now));
+                    previousPeriodSeri = GetChartDataWeekly(converter.GetFirstDateOfWeek(DateTime.Now).AddDays(-7));
+                    currentPeriodSeri = GetChartDataWeekly(converter.GetFirstDateOfWeek(DateTime.Now));
                     break;
 
                 case DatePeriodType.Monthly:
-                    previousList = GetChartDataMonthly(converter.GetFirstDateOfMonth(DateTime.Now, -1));
-                    currentList = GetChartDataMonthly(converter.GetFirstDateOfMonth(DateTime.Now));
+                    previousPeriodSeri = GetChartDataMonthly(converter.GetFirstDateOfMonth(DateTime.Now, -1));
+                    currentPeriodSeri = GetChartDataMonthly(converter.GetFirstDateOfMonth(DateTime.Now));
                     break;
 
                 case DatePeriodType.Yearly:
-                    previousList = GetChartDataYearly(converter.GetFirstDateOfYear(DateTime.Now, -1));
-                    currentList = GetChartDataYearly(converter.GetFirstDateOfYear(DateTime.Now));
+                    previousPeriodSeri = GetChartDataYearly(converter.GetFirstDateOfYear(DateTime.Now, -1));
+                    currentPeriodSeri = GetChartDataYearly(converter.GetFirstDateOfYear(DateTime.Now));
                     break;
 
                 case DatePeriodType.CustomDate:
                     // The previous range is the one of the same length that ends where the custom
                     // range starts.
-                    previousList = GetChartDataCustomDate(fDate.Value.Add(fDate.Value - tDate.Value), fDate.Value);
-                    currentList = GetChartDataCustomDate(fDate.Value, tDate.Value);
+                    previousPeriodSeri = GetChartDataCustomDate(fDate.Value.Add(fDate.Value - tDate.Value), fDate.Value);
+                    currentPeriodSeri = GetChartDataCustomDate(fDate.Value, tDate.Value);
                     break;
 
                 default:
@@ -141,11 +141,11 @@ namespace Zennenex.Reporting.POS.CashReport.Logic
             }
 
             // For CustomDate both names come back empty, as the name methods have no case for it.
-            previousList.Name = GetPreviousPeriodName();
-            currentList.Name = GetCurrentPeriodName();
+            previousPeriodSeri.Name = GetPreviousPeriodName();
+            currentPeriodSeri.Name = GetCurrentPeriodName();
 
-            result.Series.Add(previousList);
-            result.Series.Add(currentList);
+            result.Series.Add(previousPeriodSeri);
+            result.Series.Add(currentPeriodSeri);
 
             return result;
         }

@@ -94,7 +94,7 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
         {
             // The map supplies the service kind labels and tracks which kinds the query did not
             // return.
-            Dictionary<int, string> serviceKindId = new Dictionary<int, string>
+            Dictionary<int, string> serviceKindNames = new Dictionary<int, string>
             {
                 [0] = "سالن",
                 [1] = "بسته بندی",
@@ -123,15 +123,15 @@ namespace Zennenex.Reporting.POS.CashierPerformance.EditedFacturesReport.Logic
             {
                 // A service kind code outside 0 to 2 throws KeyNotFoundException, and COUNT(*)
                 // must come back as int for the cast.
-                chartSeri.Points.Add(new ChartPoint(serviceKindId[(int)reader[0]], (int)reader[1]));
+                chartSeri.Points.Add(new ChartPoint(serviceKindNames[(int)reader[0]], (int)reader[1]));
                 // Removing the kind after use leaves only unseen kinds, which are then added with
                 // a count of zero.
-                serviceKindId.Remove((int)reader[0]);
+                serviceKindNames.Remove((int)reader[0]);
             }
 
             // Kinds missing from the results always appear with zero, so the chart has three
             // points; kinds seen in the data come first, in the reader's order.
-            foreach (var item in serviceKindId)
+            foreach (var item in serviceKindNames)
             {
                 chartSeri.Points.Add(new ChartPoint(item.Value, 0));
             }

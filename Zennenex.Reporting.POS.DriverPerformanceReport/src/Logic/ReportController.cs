@@ -123,27 +123,27 @@ namespace Zennenex.Reporting.POS.DriverPerformanceReport.Logic
             var previousPeriodRawData = dap.GetChartData(previousFromDate, previousToDate, Filters.BranchId).ToList();
             dap.Dispose();
 
-            ChartSeri serie1 = new ChartSeri();
-            ChartSeri serie2 = new ChartSeri();
+            ChartSeri currentPeriodSeri = new ChartSeri();
+            ChartSeri previousPeriodSeri = new ChartSeri();
 
 
             // Both series get a point for every driver in the same order, so the chart's
             // categories line up; the previous count is 0 when the driver had no deliveries then.
             for (int i = 0; i < currentPeriodRawData.Count; i++)
             {
-                serie1.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, currentPeriodRawData[i].FactureCount.Value));
+                currentPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, currentPeriodRawData[i].FactureCount.Value));
 
 
                 // Matching is by DriverId; if a driver appears twice, only the first previous row
                 // is used.
                 if (previousPeriodRawData.Where(d => d.DriverId == currentPeriodRawData[i].DriverId).Any())
                 {
-                    serie2.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, previousPeriodRawData.Where(d => d.DriverId == currentPeriodRawData[i].DriverId).First().FactureCount.Value));
+                    previousPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, previousPeriodRawData.Where(d => d.DriverId == currentPeriodRawData[i].DriverId).First().FactureCount.Value));
 
                 }
                 else
                 {
-                    serie2.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, 0));
+                    previousPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].DriverName, 0));
                 }
             }
 
@@ -153,17 +153,17 @@ namespace Zennenex.Reporting.POS.DriverPerformanceReport.Logic
             {
                 if (!currentPeriodRawData.Where(d => d.DriverId == previousPeriodRawData[i].DriverId).Any())
                 {
-                    serie1.Points.Add(new ChartPoint(previousPeriodRawData[i].DriverName, 0));
-                    serie2.Points.Add(new ChartPoint(previousPeriodRawData[i].DriverName, previousPeriodRawData[i].FactureCount.Value));
+                    currentPeriodSeri.Points.Add(new ChartPoint(previousPeriodRawData[i].DriverName, 0));
+                    previousPeriodSeri.Points.Add(new ChartPoint(previousPeriodRawData[i].DriverName, previousPeriodRawData[i].FactureCount.Value));
                 }
             }
 
 
-            serie2.Name = GetPreviousPeriodName();
-            serie1.Name = GetCurrentPeriodName();
+            previousPeriodSeri.Name = GetPreviousPeriodName();
+            currentPeriodSeri.Name = GetCurrentPeriodName();
 
             // The previous series comes first, then the current one.
-            return new Chart() { Name = GetComparativeChartName(), Series = new List<ChartSeri>() { serie2, serie1 } };
+            return new Chart() { Name = GetComparativeChartName(), Series = new List<ChartSeri>() { previousPeriodSeri, currentPeriodSeri } };
 
 
 

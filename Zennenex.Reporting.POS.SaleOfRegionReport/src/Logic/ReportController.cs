@@ -107,21 +107,21 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
             var previousPeriodRawData = db.GetChartData(previousPeriodFromDate, previousPeriodToDate, Filters.BranchId).ToList();
             db.Dispose();
 
-            ChartSeri series1 = new ChartSeri();
-            ChartSeri series2 = new ChartSeri();
+            ChartSeri currentPeriodSeri = new ChartSeri();
+            ChartSeri previousPeriodSeri = new ChartSeri();
 
             // Aligns the two series point by point by region: every current region gets a previous
             // value, 0 if absent there. With duplicates the first previous match wins.
             for (int i = 0; i < currentPeriodRawData.Count; i++)
             {
-                series1.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, currentPeriodRawData[i].FactureCount.Value));
+                currentPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, currentPeriodRawData[i].FactureCount.Value));
                 if (previousPeriodRawData.Where(d => d.RegionId == currentPeriodRawData[i].RegionId).Any())
                 {
-                    series2.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, previousPeriodRawData.Where(d => d.RegionId == currentPeriodRawData[i].RegionId).First().FactureCount.Value));
+                    previousPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, previousPeriodRawData.Where(d => d.RegionId == currentPeriodRawData[i].RegionId).First().FactureCount.Value));
                 }
                 else
                 {
-                    series2.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, 0));
+                    previousPeriodSeri.Points.Add(new ChartPoint(currentPeriodRawData[i].RegionName, 0));
                 }
             }
 
@@ -131,13 +131,13 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
             {
                 if (!currentPeriodRawData.Where(d => d.RegionId == previousPeriodRawData[i].RegionId).Any())
                 {
-                    series1.Points.Add(new ChartPoint(previousPeriodRawData[i].RegionName, 0));
-                    series2.Points.Add(new ChartPoint(previousPeriodRawData[i].RegionName, previousPeriodRawData[i].FactureCount.Value));
+                    currentPeriodSeri.Points.Add(new ChartPoint(previousPeriodRawData[i].RegionName, 0));
+                    previousPeriodSeri.Points.Add(new ChartPoint(previousPeriodRawData[i].RegionName, previousPeriodRawData[i].FactureCount.Value));
                 }
             }
 
-            series2.Name = GetPreviousPeriodName();
-            series1.Name = GetCurrentPeriodName();
+            previousPeriodSeri.Name = GetPreviousPeriodName();
+            currentPeriodSeri.Name = GetCurrentPeriodName();
 
             // Previous series comes first, then current; consumers relying on index must keep this
             // order.
@@ -146,8 +146,8 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Logic
                 Name = GetComparativeChartName(),
                 Series = new List<ChartSeri>()
                 {
-                    series2,
-                    series1
+                    previousPeriodSeri,
+                    currentPeriodSeri
                 }
             };
         }
