@@ -89,8 +89,8 @@ namespace Zennenex.Reporting.POS.SaleOfRegionReport.Service
             DateTime? fD = string.IsNullOrEmpty(fromDate) ? null : (DateTime?)DateTime.Parse(fromDate);
             DateTime? tD = string.IsNullOrEmpty(toDate) ? null : (DateTime?)DateTime.Parse(toDate);
 
-            // With explicit dates the previous period is each date moved back one day, not a whole
-            // period earlier.
+            // With explicit dates the previous period is the range of the same length that ends
+            // where the given one starts.
             return controller.GetComarativeChartData(fD, tD);
         }
     }
