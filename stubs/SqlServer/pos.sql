@@ -114,10 +114,10 @@ FROM FACTURE_CONTAINER c INNER JOIN EDITED_FACTURE e ON e.FACTURE_ID = c.FACTURE
     LEFT JOIN WARE w ON w.WARE_ID = c.WARE_ID
 ORDER BY c.FACTURE_ID, c.FACTURE_VERSION_IN;
 GO
--- Edited invoices (001). Each takes FromDate, ToDate (the last edit in the range), FromFactureId,
--- ToFactureId, OwnerUserId (who created the invoice), PayoffUserId (who settled it) and
--- OnlyCreatedFactures (the invoice also created in the range); a NULL filter does not limit.
--- An edit is positive when the last total is above the first, negative when below.
+-- Edited invoices (EditedFacturesReport). Each takes FromDate, ToDate (the last edit in the range),
+-- FromFactureId, ToFactureId, OwnerUserId (who created the invoice), PayoffUserId (who settled it)
+-- and OnlyCreatedFactures (the invoice also created in the range); a NULL filter does not limit. An
+-- edit is positive when the last total is above the first, negative when below.
 CREATE PROCEDURE EditedFacturesReport.GetChartData AS
 SELECT k.ServiceKindId, k.ServiceKindName,
     (SELECT COUNT(*) FROM EDITED_FACTURE_VIEW WHERE (@FromDate IS NULL OR LAST_DATE >= @FromDate) AND (@ToDate IS NULL OR LAST_DATE < @ToDate)
@@ -157,8 +157,8 @@ FROM EDITED_FACTURE_VIEW WHERE (@FromDate IS NULL OR LAST_DATE >= @FromDate) AND
     AND (@OwnerUserId IS NULL OR FIRST_USER = @OwnerUserId) AND (@PayoffUserId IS NULL OR FACTURE_PAYOFF_USERS_ID = @PayoffUserId)
     AND (IFNULL(@OnlyCreatedFactures, 0) = 0 OR ((@FromDate IS NULL OR FACTURE_TIMEDATE_DT >= @FromDate) AND (@ToDate IS NULL OR FACTURE_TIMEDATE_DT < @ToDate)));
 GO
--- Cash (002): the totals of the branch's invoices and bills in the range; the cash in hand is the
--- cash paid and the receipts, less the payments.
+-- Cash (CashReport): the totals of the branch's invoices and bills in the range; the cash in hand
+-- is the cash paid and the receipts, less the payments.
 CREATE PROCEDURE CashReport.GetSummaryData AS
 SELECT f.*, b.*, f.TotalPaidOffByCashPrice + b.TotalReceiptBillPrice - b.TotalPaymentBillPrice AS CurrentCashPrice
 FROM (SELECT CAST(IFNULL(SUM(FACTURE_WARES_PRICE_IN), 0) AS REAL) AS TotalWaresPrices,
@@ -180,8 +180,8 @@ GO
 CREATE PROCEDURE CashReport.GetChartData AS
 SELECT CAST(SUM(FACTURE_TOTAL_PRICE_IN) AS REAL) AS TotalSale FROM FACTURE_LAST_VERSION WHERE FACTURE_TIMEDATE_DT >= @FromDate AND FACTURE_TIMEDATE_DT < @ToDate AND (IFNULL(@BranchId, 0) = 0 OR BRANCH_ID = @BranchId);
 GO
--- Current status (003): today's, yesterday's, this week's and the previous week's total sale, and
--- today's sale per service kind, for the branch.
+-- Current status (CurrentStatusReport): today's, yesterday's, this week's and the previous week's
+-- total sale, and today's sale per service kind, for the branch.
 CREATE PROCEDURE CurrentStatusReport.GetSummaryData AS
 SELECT CAST(IFNULL(SUM(CASE WHEN FACTURE_TIMEDATE_DT >= @TodayStartDate AND FACTURE_TIMEDATE_DT < datetime(@TodayStartDate, '+1 day') THEN FACTURE_TOTAL_PRICE_IN END), 0) AS REAL) AS TodayTotalSale,
     CAST(IFNULL(SUM(CASE WHEN FACTURE_TIMEDATE_DT >= datetime(@TodayStartDate, '-1 day') AND FACTURE_TIMEDATE_DT < @TodayStartDate THEN FACTURE_TOTAL_PRICE_IN END), 0) AS REAL) AS YeserdayTotalSale,
@@ -197,7 +197,8 @@ CREATE PROCEDURE CurrentStatusReport.ReportingAuthenticate AS
 SELECT USERS_NAME_VC AS UserName, USERS_IS_RM_USER_BT AS IsRMUser FROM USERS
 WHERE USERS_NAME_VC = @UserName AND USERS_PASSWORD_VC = @Password;
 GO
--- Drivers (004): the delivered delivery invoices of the branch in the range, per driver.
+-- Drivers (DriverPerformanceReport): the delivered delivery invoices of the branch in the range,
+-- per driver.
 CREATE PROCEDURE DriverPerformanceReport.GetCompactData AS
 SELECT d.DRIVER_ID AS Id, d.DRIVER_NAME_VC AS Name, COUNT(*) AS DeliveredFactureCount, CAST(SUM(l.FACTURE_TOTAL_PRICE_IN) AS REAL) AS DeliveredFacturePrice
 FROM FACTURE_LAST_VERSION l INNER JOIN DRIVER d ON d.DRIVER_ID = l.DRIVER_ID
@@ -210,8 +211,8 @@ FROM FACTURE_LAST_VERSION l INNER JOIN DRIVER d ON d.DRIVER_ID = l.DRIVER_ID
 WHERE l.FACTURE_SERVICE_KIND_IN = 2 AND l.FACTURE_DELIVERED_BT = 1 AND l.FACTURE_TIMEDATE_DT >= @FromDate AND l.FACTURE_TIMEDATE_DT < @ToDate AND (IFNULL(@BranchId, 0) = 0 OR l.BRANCH_ID = @BranchId)
 GROUP BY d.DRIVER_ID, d.DRIVER_NAME_VC ORDER BY d.DRIVER_ID;
 GO
--- Regions (005): the branch's invoices in the range by their member's region, with the region's
--- members who joined in the range and all its members.
+-- Regions (SaleOfRegionReport): the branch's invoices in the range by their member's region, with
+-- the region's members who joined in the range and all its members.
 CREATE PROCEDURE SaleOfRegionReport.GetCompactData AS
 SELECT g.REGION_NAME_VC AS Name, COUNT(*) AS TotalFactureCount, CAST(SUM(l.FACTURE_TOTAL_PRICE_IN) AS REAL) AS TotalPrice,
     CAST(AVG(l.FACTURE_TOTAL_PRICE_IN) AS REAL) AS AverageFacturePrice, g.REGION_ID AS Id,
@@ -227,9 +228,9 @@ FROM FACTURE_LAST_VERSION l INNER JOIN MEMBER m ON m.MEMBER_ID = l.MEMBER_ID INN
 WHERE l.FACTURE_TIMEDATE_DT >= @FromDate AND l.FACTURE_TIMEDATE_DT < @ToDate AND (IFNULL(@BranchId, 0) = 0 OR l.BRANCH_ID = @BranchId)
 GROUP BY g.REGION_ID, g.REGION_NAME_VC ORDER BY g.REGION_ID;
 GO
--- Service kinds (006): each figure for its kind over the branch's invoices in the range. A table is
--- busy while a hall invoice on it in the range is unpaid, free otherwise; new members joined in the
--- range.
+-- Service kinds (SaleOfServiceKindReport): each figure for its kind over the branch's invoices in
+-- the range. A table is busy while a hall invoice on it in the range is unpaid, free otherwise; new
+-- members joined in the range.
 CREATE PROCEDURE SaleOfServiceKindReport.GetSummaryData AS
 SELECT f.*, t.TableCount - t.Service0BusyTablesCount AS Service0FreeTablesCount, t.Service0BusyTablesCount,
     (SELECT COUNT(*) FROM MEMBER WHERE MEMBER_JOIN_DATE_DT >= @FromDate AND MEMBER_JOIN_DATE_DT < @ToDate) AS Service2NewMembersCount
@@ -271,7 +272,7 @@ SELECT FACTURE_SERVICE_KIND_IN AS ServiceKind, CAST(SUM(FACTURE_TOTAL_PRICE_IN) 
 FROM FACTURE_LAST_VERSION WHERE FACTURE_TIMEDATE_DT >= @FromDate AND FACTURE_TIMEDATE_DT < @ToDate AND (IFNULL(@BranchId, 0) = 0 OR BRANCH_ID = @BranchId)
 GROUP BY FACTURE_SERVICE_KIND_IN ORDER BY FACTURE_SERVICE_KIND_IN;
 GO
--- Ware categories (007): the item rows of the branch's invoices in the range.
+-- Ware categories (SaleOfWareCategoryReport): the item rows of the branch's invoices in the range.
 CREATE PROCEDURE SaleOfWareCategoryReport.GetCompactDataWareCategory AS
 SELECT WARE_CATEGORY_ID AS Id, WARE_CATEGORY_NAME_VC AS Name, CAST(SUM(WARE_QUANTITY_VC) AS REAL) AS Count, CAST(SUM(SALE_PRICE) AS REAL) AS Price
 FROM SOLD_WARE_VIEW WHERE FACTURE_TIMEDATE_DT >= @FromDate AND FACTURE_TIMEDATE_DT < @ToDate AND (IFNULL(@BranchId, 0) = 0 OR BRANCH_ID = @BranchId) GROUP BY WARE_CATEGORY_ID, WARE_CATEGORY_NAME_VC ORDER BY WARE_CATEGORY_ID;
@@ -284,7 +285,8 @@ CREATE PROCEDURE SaleOfWareCategoryReport.GetChartData AS
 SELECT WARE_CATEGORY_ID AS WareCategoryId, WARE_CATEGORY_NAME_VC AS WareCategoryName, CAST(SUM(SALE_PRICE) AS REAL) AS TotalPrice
 FROM SOLD_WARE_VIEW WHERE FACTURE_TIMEDATE_DT >= @FromDate AND FACTURE_TIMEDATE_DT < @ToDate AND (IFNULL(@BranchId, 0) = 0 OR BRANCH_ID = @BranchId) GROUP BY WARE_CATEGORY_ID, WARE_CATEGORY_NAME_VC ORDER BY WARE_CATEGORY_ID;
 GO
--- Top 5 wares (008): the five wares sold most in the range, by quantity, and one ware's own row.
+-- Top 5 wares (Top5WareSaleReport): the five wares sold most in the range, by quantity, and one
+-- ware's own row.
 CREATE PROCEDURE Top5WareSaleReport.GetCompactDataWare AS
 SELECT WARE_ID AS Id, WARE_NAME_VC AS Name, CAST(SUM(WARE_QUANTITY_VC) AS REAL) AS Count, CAST(SUM(SALE_PRICE) AS REAL) AS Price
 FROM SOLD_WARE_VIEW WHERE FACTURE_TIMEDATE_DT >= @FromDate AND FACTURE_TIMEDATE_DT < @ToDate AND (IFNULL(@BranchId, 0) = 0 OR BRANCH_ID = @BranchId) GROUP BY WARE_ID, WARE_NAME_VC ORDER BY Count DESC, WARE_ID LIMIT 5;
